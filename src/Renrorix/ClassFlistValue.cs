@@ -1,0 +1,337 @@
+using LibM5;
+using Microsoft.VisualBasic;
+using Microsoft.VisualBasic.CompilerServices;
+using SPB;
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace Renrorix
+{
+    /// <summary>
+    /// Reads every parameter in the list from the device on a worker thread and writes the results
+    /// to two CSV files.
+    /// </summary>
+    public class ClassFlistValue
+    {
+        /// <summary>
+        /// Returns right after queuing the work, so callers must not expect the CSV files to exist
+        /// yet. Exceptions thrown while queuing are swallowed.
+        /// </summary>
+        public static void StartFlistValues(Button btn, ClassM5Dut M5Dut, ClassFlist Flist, bool show, SmoothProgressBar pbarFlist, TextBox txt, Label lblDescFlist)
+        {
+            try
+            {
+                ClassFlistValue.classdata classdata = new ClassFlistValue.classdata();
+                classdata.btn = btn;
+                classdata.path = "";
+                classdata.M5Dut = M5Dut;
+                classdata.Flist = Flist;
+                classdata.show = show;
+                classdata.pbarTot = pbarFlist;
+                classdata.txt = txt;
+                classdata.lblDescFlist = lblDescFlist;
+                ThreadPool.QueueUserWorkItem(new WaitCallback(readcflstyh), classdata);
+            }
+            catch (Exception ex)
+            {
+                ProjectData.SetProjectError(ex);
+                Exception ex2 = ex;
+                ProjectData.ClearProjectError();
+            }
+        }
+
+        /// <summary>
+        /// Runs on a thread-pool thread, so the button and labels are changed only through the Safe
+        /// helpers. The progress bar is the exception and is set directly.
+        /// </summary>
+        private static void readcflstyh(object o)
+        {
+            ClassFlistValue.classdata val = (ClassFlistValue.classdata)o;
+            try
+            {
+                string rx = "";
+                string rxSingleRx = "";
+                string text = "";
+                List<string> righeFlist = new List<string>();
+                // The button stays disabled for the whole scan and is re-enabled in the finally
+                // block, even if the scan fails.
+                Safe.Control.Enabled(false, val.btn);
+                if (val.pbarTot != null)
+                {
+                    val.pbarTot.Value = 0;
+                }
+                double num4 = 0.0;
+                int num;
+                for (int i = 0; i <= val.Flist.sortList.Count - 1; i = checked(i + 1))
+                {
+                    // Progress is computed before item i is sent, so it never reaches 100 inside
+                    // the loop. For example, i = 2 of 8 gives 25.0 and the label shows "25.0%
+                    // [3]".
+                    double num2 = (double)(checked(100 * i)) / (double)val.Flist.sortList.Count;
+                    num4 = num2;
+                    if (val.pbarTot != null)
+                    {
+                        val.pbarTot.Value = checked((int)Math.Round(num4));
+                    }
+                    string text2 = Strings.Format(num4, "0.0");
+                    string text3 = "% [";
+                    checked
+                    {
+                        int num3 = i + 1;
+                        Safe.Control.Text(text2 + text3 + num3.ToString() + "]", val.lblDescFlist);
+                        // Builds the query and the range query for one parameter in a single
+                        // command, separated by ';'.
+                        text = ClassAcode.AccodaPwdIfNoL0(val.Flist.sortList[i].CodiceMnemonicoSenzaPar + "?;" + val.Flist.sortList[i].CodiceMnemonicoSenzaPar + "=?");
+                    }
+                    // A parameter whose send fails gets no row, so FlistValues.csv can have fewer
+                    // rows than the list.
+                    if (val.M5Dut.SendAsyncWait(text, ref rx, null, ref rxSingleRx))
+                    {
+                        rx = ClassAcode.TogliRxOkAcode(text, rx);
+                        string[] array = rx.Split(new char[]
+                        {
+                            ';'
+                        });
+                        // The value is the first field of the reply. When it has the form
+                        // "x:'12'", the part after the first ':' is kept with the quotes removed,
+                        // which gives 12.
+                        string text4 = array[0];
+                        if (array[0].IndexOf(":") >= 0)
+                        {
+                            text4 = array[0].Split(new char[]
+                            {
+                                ':'
+                            })[1].Replace("'", "");
+                        }
+                        // A reply saying the operative mode is not valid is written as an empty
+                        // value instead of the error text.
+                        if (text4.IndexOf("MCPI OPERATIVE MODE NOT VALID") >= 0)
+                        {
+                            text4 = "";
+                        }
+                        string text5 = "";
+                        checked
+                        {
+                            num = array.Length - 1;
+                            // All fields after the first are joined back with ';' to form the
+                            // range column. For example, "v;0;100" gives "0;100".
+                            for (int m = 1; m <= num; m++)
+                            {
+                                text5 += array[m];
+                                if (m < array.Length - 1)
+                                {
+                                    text5 += ";";
+                                }
+                            }
+                        }
+                        if (text5.IndexOf("MCPI OPERATIVE MODE NOT VALID") >= 0)
+                        {
+                            text5 = "";
+                        }
+                        // The first field must be NumeroFunzione, because getRIg matches rows by
+                        // that leading number.
+                        string text6 = string.Concat(new string[]
+                        {
+                            val.Flist.sortList[i].NumeroFunzione.ToString(),
+                            ";",
+                            val.Flist.sortList[i].numeroMenu.ToString(),
+                            ";",
+                            val.Flist.sortList[i].nomeMenu,
+                            ";",
+                            val.Flist.sortList[i].nomeFunzioneDisplay.Replace("]", "").Replace("[", ""),
+                            ";",
+                            text4,
+                            ";",
+                            val.Flist.sortList[i].descrizioneCodiceMnemonico,
+                            ";",
+                            val.Flist.sortList[i].Help,
+                            ";",
+                            val.Flist.sortList[i].LivelloAccessoStr,
+                            ";",
+                            val.Flist.sortList[i].CodiceMnemonicoSenzaPar.Replace(";", "~"),
+                            ";",
+                            text5
+                        });
+                        righeFlist.Add(text6);
+                        // An access-level error only raises a non-blocking message box. The row
+                        // has already been added.
+                        if (rx.IndexOf("104:MCPI ACCESS LEVEL NOT VALID") >= 0)
+                        {
+                            TopMostMessageBox.ShowNoBlock(rx, "Attention!", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                        }
+                    }
+                }
+                if (val.pbarTot != null)
+                {
+                    val.pbarTot.Value = 100;
+                }
+                string text7 = Strings.Format(100.0, "0.0");
+                string text8 = "% [";
+                checked
+                {
+                    // The final label shows Count + 1, one more than the last per-item index shown
+                    // inside the loop.
+                    int num3 = val.Flist.sortList.Count + 1;
+                    Safe.Control.Text(text7 + text8 + num3.ToString() + "]", val.lblDescFlist);
+                    string text9 = "n°;Numero Funzione;Numero Menu ;Nome Menu;Nome Funzione Display;Value;Descrizione;Help; Access level;Renrorix command;Range\r\n";
+                    int num5 = 0;
+                    num3 = val.Flist.sortList.Count - 1;
+                    // Finds the highest function number, which sets the row count of the complete
+                    // file. A value that is not an integer throws and aborts the whole export.
+                    for (int k = 0; k <= num3; k = checked(k + 1))
+                    {
+                        int num6 = Conversions.ToInteger(val.Flist.sortList[k].NumeroFunzione);
+                        if (num6 > num5)
+                        {
+                            num5 = num6;
+                        }
+                    }
+                    List<ClassFlistValue.classRig> list = new List<ClassFlistValue.classRig>();
+                    int num7 = num5;
+                    // Writes one row for every number from 0 to the maximum. Numbers with no reply
+                    // get an empty row, so the complete file shows the gaps.
+                    for (int i = 0; i <= num7; i = checked(i + 1))
+                    {
+                        ClassFlistValue.classRig item = new ClassFlistValue.classRig
+                        {
+                            index = i,
+                            riga = ClassFlistValue.getRIg(i, righeFlist)
+                        };
+                        list.Add(item);
+                    }
+                    int num8 = list.Count - 1;
+                    for (int k = 0; k <= num8; k = checked(k + 1))
+                    {
+                        text9 = string.Concat(new string[]
+                        {
+                            text9,
+                            list[k].index.ToString(),
+                            ";",
+                            list[k].riga,
+                            "\r\n"
+                        });
+                    }
+                    string text10 = "";
+                    checked
+                    {
+                        num3 = righeFlist.Count - 1;
+                        for (int k = 0; k <= num3; k = checked(k + 1))
+                        {
+                            text10 = text10 + righeFlist[k] + "\r\n";
+                        }
+                        // Both files are overwritten on every run. Only the complete file's path
+                        // is shown in the text box.
+                        string path = "c:\\temp\\M5\\";
+                        if (!My.MyProject.Computer.FileSystem.DirectoryExists(path))
+                        {
+                            My.MyProject.Computer.FileSystem.CreateDirectory(path);
+                        }
+                        string text11 = My.MyProject.Computer.FileSystem.CombinePath(path, "FlistValuesComplete.csv");
+                        My.MyProject.Computer.FileSystem.WriteAllText(text11, text9, false);
+                        Safe.Control.Text(text11, val.txt);
+                        string file = My.MyProject.Computer.FileSystem.CombinePath(path, "FlistValues.csv");
+                        My.MyProject.Computer.FileSystem.WriteAllText(file, text10, false);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                ProjectData.SetProjectError(ex);
+                Exception ex2 = ex;
+                int num = (int)MessageBox.Show(ex2.Message + "\r\n" + ex2.StackTrace, "readcflstyh", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                ProjectData.ClearProjectError();
+            }
+            finally
+            {
+                Safe.Control.Enabled(true, val.btn);
+            }
+        }
+
+        /// <summary>
+        /// Returns the first row whose leading field equals index, or "" if no row matches. If a
+        /// row's leading field is not an integer, the search stops and null is returned.
+        /// </summary>
+        private static string getRIg(int index, List<string> l)
+        {
+            string result2 = null;
+            try
+            {
+                checked
+                {
+                    int num = l.Count - 1;
+                    for (int i = 0; i <= num; i++)
+                    {
+                        if (Conversions.ToInteger(l[i].Split(new char[]
+                        {
+                            ';'
+                        })[0].Trim()) == index)
+                        {
+                            result2 = l[i];
+                            return result2;
+                        }
+                    }
+                    result2 = "";
+                }
+            }
+            catch (Exception ex)
+            {
+                ProjectData.SetProjectError(ex);
+                Exception ex2 = ex;
+                ProjectData.ClearProjectError();
+            }
+            return result2;
+        }
+
+        /// <summary>
+        /// Carries everything the worker thread needs. path, usrRenrorix1 and lblcmdTot are not read by
+        /// the scan.
+        /// </summary>
+        public class classdata
+        {
+            public classdata()
+            {
+                this.path = "";
+                this.show = false;
+            }
+
+            public Button btn;
+
+            public string path;
+
+            public ClassM5Dut M5Dut;
+
+            public ClassFlist Flist;
+
+            public usrRenrorix usrRenrorix1;
+
+            public bool show;
+
+            public SmoothProgressBar pbarTot;
+
+            public Label lblcmdTot;
+
+            public TextBox txt;
+
+            public Label lblDescFlist;
+        }
+
+        /// <summary>
+        /// One line of the complete CSV. index is the function number and riga is its row, or ""
+        /// when the number has no row.
+        /// </summary>
+        public class classRig
+        {
+            public classRig()
+            {
+                this.index = 0;
+                this.riga = "";
+            }
+
+            public int index;
+
+            public string riga;
+        }
+    }
+}
