@@ -55,7 +55,7 @@ namespace LibWebServer
 <button onclick=""g('key?k=UP')"">UP</button><button onclick=""g('key?k=DOWN')"">DOWN</button><button onclick=""g('key?k=LEFT')"">LEFT</button><button onclick=""g('key?k=RIGHT')"">RIGHT</button><button onclick=""g('key?k=ENTER')"">ENTER</button><button onclick=""g('key?k=ESC')"">ESC</button><br>
 <input id=cmd placeholder=command><button id=send onclick=""g('cmd?c='+encodeURIComponent(cmd.value))"">Send</button>
 <input id=ch placeholder=chars oninput=""g('char?c='+encodeURIComponent(this.value));this.value=''""><pre id=rx></pre>
-<script>function g(u){fetch(u).then(r=>r.text()).then(t=>rx.textContent=t)}
+<script>var q=Promise.resolve();function g(u){q=q.then(()=>fetch(u)).then(r=>r.text()).then(t=>rx.textContent=t,e=>0)}
 setInterval(function(){d.src='display.png?'+Date.now()},1000)</script></body></html>";
 
 		public void ServerStarAsynchronously(ref string sHttp)
