@@ -68,12 +68,4 @@ namespace LibM5
 			throw new NotImplementedException("J3");
 		}
 	}
-
-	public class ClassDisplayM5
-	{
-		public void ShowDialogChangeColor()
-		{
-			throw new NotImplementedException("J9");
-		}
-	}
 }

@@ -2461,16 +2461,17 @@ namespace Renrorix
 				if (M5Dut == null || M5Dut.RasDut == null)
 				{
 					Log.printFile("exitRenrorixTh Me.M5Dut Is Nothing");
+					if (ClassProcess.IsOk)
+					{
+						SaveImpostazioni();
+					}
+					_isRenrorixQuitStarted = true;
+					LibM5.Safe.Form.Close(this);
 					return;
 				}
 				LibM5.ClassDebug cDebug = new LibM5.ClassDebug(true);
 				Log.printFile("exitRenrorixTh QuitRenrorixConn");
 				QuitRenrorixConn();
-				if (ConnType.TipoCon == LibConnectionType.ClassConnection.enumTipoConn.Ip)
-				{
-					return;
-				}
-
 				M5Dut.RasDut["exitRenrorixTh"] = false;
 
 				Flist.ClearTabs();
