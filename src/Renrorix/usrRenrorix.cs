@@ -132,7 +132,7 @@ namespace Renrorix
 			var tabFlistTot = new TabControl { Dock = DockStyle.Fill };
 			UsrCflst1.Dock = DockStyle.Fill;
 			tabFlistTot.TabPages.Add(tabFlist);
-			tabFlistTot.TabPages.Add(Pagina("tabFlistValues", UsrCflst1));
+			tabFlistTot.TabPages.Add(Pagina("Values", UsrCflst1));
 			PanelMenu.Dock = DockStyle.Fill;
 			PanelMenu.Controls.Add(tabFlistTot);
 			// display
@@ -192,8 +192,7 @@ namespace Renrorix
 			Controls.Add(SplitRenrorix);
 			Controls.Add(Usrbar1);
 			Size = new Size(889, 487);
-			SplitRenrorix.SplitterDistance = 260;
-			SpliRenrorixDisplay.SplitterDistance = 300;
+			SplitRenrorix.FixedPanel = FixedPanel.Panel1;
 			// events
 			btnReloadCflst.Click += (s, e) => RefreshCflst?.Invoke();
 			btnRestart.Click += (s, e) => doRetstart?.Invoke();
@@ -202,7 +201,12 @@ namespace Renrorix
 			UsrM5Display1.Click += (s, e) => setFocus(enumCtrActive.Display);
 			txtCmdRenrorix.Enter += (s, e) => ctrActive = enumCtrActive.txtRenrorix;
 			RichTextBox1.Click += (s, e) => setFocus(enumCtrActive.txtRenrorix);
-			Load += (s, e) => LoadAspect?.Invoke();
+			Load += (s, e) =>
+			{
+				SplitRenrorix.SplitterDistance = Width / 4;
+				SpliRenrorixDisplay.SplitterDistance = SpliRenrorixDisplay.Width / 2;
+				LoadAspect?.Invoke();
+			};
 			ResumeLayout(false);
 		}
 
