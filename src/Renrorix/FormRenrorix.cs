@@ -567,6 +567,7 @@ namespace Renrorix
 				ThreadPool.QueueUserWorkItem(new WaitCallback(_setLastVerText));
 				Log.printFile("FormRenrorix_Load: StartLoadFlistTh");
 				StartLoadFlistTh(false);
+				StartWebServer();
 			}
 			catch (Exception ex)
 			{
@@ -622,6 +623,7 @@ namespace Renrorix
 				WebServerAsync.Desktop = this;
 				WebServerAsync.Led = usrRenrorix1.UsrM5Display1;
 				WebServerAsync.LogSafe.EseguiLog = false;
+				WebServerAsync.Port = Conversions.ToInteger(Interaction.GetSetting("Renrorix", "WebServer", "Port", "8080"));
 				string sHttp = "";
 				webSrv.ServerStarAsynchronously(ref sHttp);
 			}
