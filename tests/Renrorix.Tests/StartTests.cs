@@ -1,0 +1,88 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Renrorix.Tests
+{
+	public class StartTests
+	{
+		internal static void Attendi(Func<bool> condizione, int ms = 15000)
+		{
+			var sw = Stopwatch.StartNew();
+			while (!condizione() && sw.ElapsedMilliseconds < ms)
+			{
+				Application.DoEvents();
+				Thread.Sleep(20);
+			}
+		}
+
+		internal static FormRenrorix Avvia()
+		{
+			ClassProcess.IsOk = true;
+			ClassProcess.SplitterOn = true;
+			var f = new FormRenrorix();
+			f.Show();
+			Attendi(() => f.Visible, 3000);
+			Application.DoEvents();
+			return f;
+		}
+
+		internal static void Chiudi(FormRenrorix f)
+		{
+			f.Close();
+			Attendi(() => f.IsDisposed);
+			Assert.True(f.IsDisposed);
+		}
+
+		[Fact]
+		public void J1_J2_J4_J10_LayoutSavedOnExitAndRestoredAtStart()
+		{
+			var f = Avvia();
+			f.DisplayRenrorixConsoleToolStripMenuItem.PerformClick();
+			Assert.True(f.usrRenrorix1.SplitRenrorix.Panel1Collapsed);
+			Assert.False(f.usrRenrorix1.SpliRenrorixDisplay.Panel2Collapsed);
+			f.ZoomToolStripMenuItem.PerformClick();
+			f.StrechToolStripMenuItem.PerformClick();
+			f.Size = new System.Drawing.Size(1000, 700);
+			Chiudi(f);
+
+			f = Avvia();
+			Assert.True(f.DisplayRenrorixConsoleToolStripMenuItem.Checked);
+			Assert.True(f.usrRenrorix1.SplitRenrorix.Panel1Collapsed);
+			Assert.Equal(1.2f, f.usrRenrorix1.RichTextBox1.ZoomFactor, 2);
+			Assert.True(f.StrechToolStripMenuItem.Checked);
+			Assert.Equal(new System.Drawing.Size(1000, 700), f.Size);
+			f.DisplayOnlyToolStripMenuItem.PerformClick();
+			Assert.True(f.usrRenrorix1.SpliRenrorixDisplay.Panel2Collapsed);
+			f.ConfigDataloggerToolStripMenuItem.PerformClick();
+			Assert.False(f.usrRenrorix1.SplitRenrorix.Panel1Collapsed);
+			Chiudi(f);
+		}
+
+		[Fact]
+		public void J20_LogEmptiedAtStartThenWritten()
+		{
+			string log = Path.Combine(LibPaths.ClassPATH.CreaDirAppdataDownload(), "LogRenrorix.txt");
+			Log.printFile("old line");
+			Log.InitLog();
+			Assert.Equal("", File.ReadAllText(log));
+			var f = Avvia();
+			Chiudi(f);
+			Assert.Contains("FormRenrorix_Load end", File.ReadAllText(log));
+			Assert.Contains("exitRenrorixTh end", File.ReadAllText(log));
+		}
+
+		[Fact]
+		public void J18_UpdateComparedWithPublishedVersion()
+		{
+			Assert.True(ClassAggiorna.IsNuova("2.1.0", "2.0.0.0"));
+			Assert.False(ClassAggiorna.IsNuova("2.0.0", "2.0.0.0"));
+			Assert.False(ClassAggiorna.IsNuova("1.9.9", "2.0.0.0"));
+			Assert.StartsWith("v", DialogAbout.GetLAstVersion());
+		}
+	}
+}
