@@ -1,5 +1,6 @@
 #!/usr/bin/env bash
-# Starts the stand-ins (device on 127.0.0.1:5000, its serial port pair) and the program.
+# Starts the stand-ins (device on 127.0.0.1:5000, its serial port pair, update server on 127.0.0.1:8765)
+# and the program.
 set -u
 cd "$(dirname "$0")"
 [ -f src/Renrorix/bin/Debug/Renrorix.exe ] || dotnet build Renrorix.slnx -nologo -v q
@@ -7,6 +8,7 @@ cd "$(dirname "$0")"
 socat pty,raw,echo=0,link=/tmp/m5boot pty,raw,echo=0,link=/tmp/m5com & pids=$!
 sleep 0.5
 python3 stubs/m5device.py --port 5000 --boot-tty /tmp/m5boot & pids="$pids $!"
+python3 -m http.server 8765 --bind 127.0.0.1 --directory stubs/update >/dev/null 2>&1 & pids="$pids $!"
 trap 'kill $pids 2>/dev/null' EXIT
 export MONO_IOMAP=all PATH="$PWD/stubs:$PATH"
 [ ! -f stubs/ptyshim.so ] || export LD_PRELOAD="$PWD/stubs/ptyshim.so"
