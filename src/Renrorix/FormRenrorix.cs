@@ -561,6 +561,7 @@ namespace Renrorix
 				LibM5.ClassFlist.lastFlist = Flist;
 				Log.printFile("FormRenrorix_Load: InitDownload");
 				usrRenrorix1.InitDownload(M5Dut, impostRenrorix, ConnType);
+				upDownLoadFile = usrRenrorix1.UsrDownload1.upDownLoadFile;
 				Log.printFile("FormRenrorix_Load: StartCreaPath");
 				LibPaths.ClassImpostazioniRenrorix.StartCreaPath();
 				Log.printFile("FormRenrorix_Load: _setLastVerText");
@@ -1039,7 +1040,6 @@ namespace Renrorix
 					RasConnected();
 				}
 
-				upDownLoadFile = new LibM5.ClassUpDownLoad(M5Dut, this, ConnType);
 				if (M5Dut.RasDut != null)
 				{
 					M5Dut.RasDut.Flist = Flist;

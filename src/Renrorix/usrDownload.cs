@@ -443,7 +443,7 @@ namespace Renrorix
 
         internal ToolTip ToolTip1;
 
-        private void OK_Button_Click(object sender, EventArgs e)
+        internal void OK_Button_Click(object sender, EventArgs e)
         {
             try
             {

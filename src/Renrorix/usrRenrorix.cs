@@ -197,6 +197,7 @@ namespace Renrorix
 			// events
 			btnReloadCflst.Click += (s, e) => RefreshCflst?.Invoke();
 			btnRestart.Click += (s, e) => doRetstart?.Invoke();
+			UsrConfigFile1.btnLoad.Click += (s, e) => ClassConfigFiles.LoadFileDialog(this);
 			Usrbar1.btnConnect.Click += (s, e) => ButtonRestartRas?.Invoke();
 			Usrbar1.btnDisconnect.Click += (s, e) => ButtonDisconnectRas?.Invoke();
 			UsrM5Display1.Click += (s, e) => setFocus(enumCtrActive.Display);
@@ -351,6 +352,7 @@ namespace Renrorix
 			var p = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown };
 			p.Controls.AddRange(new Control[] { btnLoad, pbarTot, pbarPartial, lblcmdTot, lblCustomCmd, txtCustomCmd });
 			Controls.Add(p);
+			txtCustomCmd.TextChanged += (s, e) => new LibM5.ClassImpostazioniRenrorix().Aspect.SaveCustomCmd(txtCustomCmd.Text);
 		}
 
 		public void SetCustomCmdTxt(string cmd)
