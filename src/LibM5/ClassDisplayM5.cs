@@ -43,7 +43,7 @@ namespace LibM5
 		{
 			try
 			{
-				using (Form f = new Form { Text = "Display color", FormBorderStyle = FormBorderStyle.FixedToolWindow, StartPosition = FormStartPosition.CenterParent, ClientSize = new Size(216, 40) })
+				using (Form f = new Form { Text = "Display color", FormBorderStyle = FormBorderStyle.FixedToolWindow, StartPosition = FormStartPosition.CenterScreen, ClientSize = new Size(216, 40) })
 				{
 					Button bSfondo = new Button { Text = "Background...", Location = new Point(8, 8), Width = 96 };
 					Button bTesto = new Button { Text = "Text...", Location = new Point(112, 8), Width = 96 };

@@ -405,20 +405,6 @@ namespace Renrorix
 						break;
 				}
 
-				switch (e.KeyCode)
-				{
-					case Keys.F1:
-					case Keys.F2:
-					case Keys.F3:
-					case Keys.F4:
-					case Keys.F5:
-						if (usrRenrorix1.ctrActive == usrRenrorix.enumCtrActive.Display & usrRenrorix1.UsrM5Display1.Visible)
-						{
-							usrRenrorix1.UsrM5Display1.formM5conn_Key(e.KeyData);
-						}
-						break;
-				}
-
 			}
 			catch (Exception ex)
 			{
