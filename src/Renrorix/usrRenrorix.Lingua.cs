@@ -1,9 +1,29 @@
 using System;
+using System.Windows.Forms;
+using Microsoft.VisualBasic.CompilerServices;
 
 namespace Renrorix
 {
 	public partial class usrRenrorix
 	{
-		public void ImpostaLingua() { throw new NotImplementedException("J17"); }
+		/// <summary>
+		/// Translates the panel's own tabs and buttons, then the download panel.
+		/// </summary>
+		public void ImpostaLingua()
+		{
+			try
+			{
+				foreach (Control c in new Control[] { tabConsole, tabFlist, tabConfig, tabDownload, tabFlash, tabDebug, btnReloadCflst, UsrCflst1.btnFlistValues, btnDownload, UsrConfigFile1.btnLoad, UsrConfigFile1.lblCustomCmd })
+				{
+					LibM5Language.ClassLingua.GetTraduction("#usrRenrorix.ImpostaLingua", c);
+				}
+				UsrDownload1.ImpostaLingua();
+			}
+			catch (Exception ex)
+			{
+				ProjectData.SetProjectError(ex);
+				ProjectData.ClearProjectError();
+			}
+		}
 	}
 }
