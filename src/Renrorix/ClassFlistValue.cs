@@ -171,9 +171,8 @@ namespace Renrorix
                 string text8 = "% [";
                 checked
                 {
-                    // The final label shows Count + 1, one more than the last per-item index shown
-                    // inside the loop.
-                    int num3 = val.Flist.sortList.Count + 1;
+                    // The final label shows Count, the number of items read.
+                    int num3 = val.Flist.sortList.Count;
                     Safe.Control.Text(text7 + text8 + num3.ToString() + "]", val.lblDescFlist);
                     string text9 = "n°;Numero Funzione;Numero Menu ;Nome Menu;Nome Funzione Display;Value;Descrizione;Help; Access level;Renrorix command;Range\r\n";
                     int num5 = 0;

@@ -128,7 +128,7 @@ namespace Renrorix
 			// function list
 			TabControlFlist.Dock = DockStyle.Fill;
 			tabFlist.Controls.Add(TabControlFlist);
-			tabFlist.Controls.Add(Riga(DockStyle.Top, btnReloadCflst, ledCmdAsync, lblReading, lblNumCmd, lblDtmsFlist));
+			tabFlist.Controls.Add(Riga(DockStyle.Top, btnReloadCflst, btnDTIME, ledCmdAsync, lblReading, lblNumCmd, lblDtmsFlist));
 			var tabFlistTot = new TabControl { Dock = DockStyle.Fill };
 			UsrCflst1.Dock = DockStyle.Fill;
 			tabFlistTot.TabPages.Add(tabFlist);
@@ -196,6 +196,7 @@ namespace Renrorix
 			SpliRenrorixDisplay.SplitterDistance = 300;
 			// events
 			btnReloadCflst.Click += (s, e) => RefreshCflst?.Invoke();
+			btnDTIME.Click += btnDTIME_Click;
 			btnRestart.Click += (s, e) => doRetstart?.Invoke();
 			Usrbar1.btnConnect.Click += (s, e) => ButtonRestartRas?.Invoke();
 			Usrbar1.btnDisconnect.Click += (s, e) => ButtonDisconnectRas?.Invoke();
@@ -375,6 +376,7 @@ namespace Renrorix
 			var p = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown };
 			p.Controls.AddRange(new Control[] { btnFlistValues, pbarFlist, lblDescFlist, txtFlistValues });
 			Controls.Add(p);
+			btnFlistValues.Click += (s, e) => ClassFlistValue.StartFlistValues(btnFlistValues, M5Dut, LibM5.ClassFlist.lastFlist, true, pbarFlist, txtFlistValues, lblDescFlist);
 		}
 	}
 }
