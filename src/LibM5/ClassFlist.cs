@@ -147,10 +147,10 @@ namespace LibM5
 		public void thRefreshFlist(object deleteFileBefore)
 		{
 			classDataRefreshFlist d = DataRefreshFlist;
-			Stopwatch sw = Stopwatch.StartNew();
 			bool ok = false;
 			lock (lockRead)
 			{
+				Stopwatch sw = Stopwatch.StartNew();
 				try
 				{
 					if (alreadyReaden && !Conversions.ToBoolean(deleteFileBefore))
@@ -161,7 +161,7 @@ namespace LibM5
 					Safe.Control.Text("Waiting link", d.lblReading);
 					string modsv = "";
 					int frames = 0;
-					for (int i = 0; frames < Math.Max(1, d.nFramesMin) && i < 120; i++)
+					while (frames < Math.Max(1, d.nFramesMin) && sw.ElapsedMilliseconds < 60000)
 					{
 						if ((d.M5Dut.RasDut == null || d.M5Dut.RasDut.IsConnected) && Invia("MODSV?", ref modsv))
 						{
@@ -177,6 +177,7 @@ namespace LibM5
 						SetModsv?.Invoke("");
 						return;
 					}
+					sw.Restart();
 					Safe.Control.Enabled(false, d.menustrip);
 					d.ledCmdAsync.Colore = Color.Yellow;
 					Safe.Control.Text("Reading " + modsv, d.lblReading);

@@ -38,6 +38,7 @@ namespace LibM5
 				ClassAcode.Acode = "";
 				ClassAcode.Livello = "L0";
 				lblEsito.Text = rx.Length > 0 ? rx : err;
+				txtCode.Focus();
 				txtCode.SelectAll();
 			}
 			catch (Exception ex)
@@ -103,7 +104,7 @@ namespace LibM5
 			f.Controls.Add(p);
 			f.Text = titolo;
 			f.FormBorderStyle = FormBorderStyle.FixedDialog;
-			f.StartPosition = FormStartPosition.CenterParent;
+			f.StartPosition = FormStartPosition.CenterScreen;
 			f.MinimizeBox = f.MaximizeBox = false;
 			f.AutoSize = true;
 			f.AutoSizeMode = AutoSizeMode.GrowAndShrink;
