@@ -48,6 +48,7 @@ namespace Renrorix.Tests
 
 		public void Dispose()
 		{
+			Interaction.SaveSetting("Renrorix", "Flist", "LivelloMax", "L3");
 			if (!dev.HasExited)
 			{
 				dev.Kill();
