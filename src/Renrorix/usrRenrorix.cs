@@ -128,7 +128,7 @@ namespace Renrorix
 			// function list
 			TabControlFlist.Dock = DockStyle.Fill;
 			tabFlist.Controls.Add(TabControlFlist);
-			tabFlist.Controls.Add(Riga(DockStyle.Top, btnReloadCflst, ledCmdAsync, lblReading, lblNumCmd, lblDtmsFlist));
+			tabFlist.Controls.Add(Riga(DockStyle.Top, btnReloadCflst, btnDTIME, ledCmdAsync, lblReading, lblNumCmd, lblDtmsFlist));
 			var tabFlistTot = new TabControl { Dock = DockStyle.Fill };
 			UsrCflst1.Dock = DockStyle.Fill;
 			tabFlistTot.TabPages.Add(tabFlist);
@@ -195,6 +195,7 @@ namespace Renrorix
 			SplitRenrorix.FixedPanel = FixedPanel.Panel1;
 			// events
 			btnReloadCflst.Click += (s, e) => RefreshCflst?.Invoke();
+			btnDTIME.Click += btnDTIME_Click;
 			btnRestart.Click += (s, e) => doRetstart?.Invoke();
 			UsrConfigFile1.btnLoad.Click += (s, e) => ClassConfigFiles.LoadFileDialog(this);
 			Usrbar1.btnConnect.Click += (s, e) => ButtonRestartRas?.Invoke();
@@ -381,6 +382,7 @@ namespace Renrorix
 			var p = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown };
 			p.Controls.AddRange(new Control[] { btnFlistValues, pbarFlist, lblDescFlist, txtFlistValues });
 			Controls.Add(p);
+			btnFlistValues.Click += (s, e) => ClassFlistValue.StartFlistValues(btnFlistValues, M5Dut, LibM5.ClassFlist.lastFlist, true, pbarFlist, txtFlistValues, lblDescFlist);
 		}
 	}
 }
