@@ -1,1 +1,0 @@
-namespace LibM5DriverInstall { public class FormM5Install : System.Windows.Forms.Form { } }
