@@ -4,6 +4,6 @@ set -euo pipefail
 cd "$(dirname "$0")"
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 dotnet build Renrorix.slnx -nologo -v q
-[ ! -f stubs/ptyshim.c ] || gcc -shared -fPIC -o stubs/ptyshim.so stubs/ptyshim.c -ldl
-export MONO_IOMAP=all HOME="$(mktemp -d)" PATH="$PWD/stubs:$PATH"
+gcc -shared -fPIC -o stubs/ptyshim.so stubs/ptyshim.c -ldl
+export MONO_IOMAP=all HOME="$(mktemp -d)" PATH="$PWD/stubs:$PATH" LD_PRELOAD="$PWD/stubs/ptyshim.so"
 xvfb-run -a mono "$runner" tests/Renrorix.Tests/bin/Debug/Renrorix.Tests.dll -parallel none
