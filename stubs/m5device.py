@@ -129,6 +129,7 @@ class Device:
 				return base64.b64encode(f.read()).decode()
 		if code == 'LTERM' and not eq:
 			s.closing = True
+			print('m5device: LTERM, session closed', flush=True)
 			return 'OK'
 		if eq and code == 'FWUPD' and arg.strip() == 'LOADER':
 			s.boot = True

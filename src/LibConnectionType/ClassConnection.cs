@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 
@@ -96,6 +98,65 @@ namespace LibConnectionType
 		public bool LoadIpAddrs(ref string ip)
 		{
 			return Carica("IpAddress", ref ip);
+		}
+
+		/// <summary>
+		/// The stand-ins folder (stubs), searched from the program's folder upwards.
+		/// </summary>
+		public static string CartellaStubs()
+		{
+			string d = AppDomain.CurrentDomain.BaseDirectory;
+			try
+			{
+				while (d != null && !Directory.Exists(Path.Combine(d, "stubs")))
+				{
+					d = Path.GetDirectoryName(d.TrimEnd(Path.DirectorySeparatorChar));
+				}
+			}
+			catch (Exception ex)
+			{
+				ProjectData.SetProjectError(ex);
+				ProjectData.ClearProjectError();
+			}
+			return Path.Combine(d ?? "", "stubs");
+		}
+
+		/// <summary>
+		/// The phonebook in use: the chosen file, else the stand-ins' m5.pbk.
+		/// </summary>
+		public string PhoneBook()
+		{
+			return PhoneBookFile.Length > 0 ? PhoneBookFile : Path.Combine(CartellaStubs(), "m5.pbk");
+		}
+
+		/// <summary>
+		/// Entries of a phonebook file with the port each one dials over: { entry, port }.
+		/// </summary>
+		public static List<string[]> LeggiPbk(string file)
+		{
+			var l = new List<string[]>();
+			try
+			{
+				foreach (string r in File.ReadAllLines(file))
+				{
+					string s = r.Trim();
+					int i = s.IndexOf('=');
+					if (s.StartsWith("[") && s.EndsWith("]"))
+					{
+						l.Add(new[] { s.Substring(1, s.Length - 2), "" });
+					}
+					else if (l.Count > 0 && i > 0 && s.Substring(0, i).Trim().Equals("Port", StringComparison.OrdinalIgnoreCase))
+					{
+						l[l.Count - 1][1] = s.Substring(i + 1).Trim();
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				ProjectData.SetProjectError(ex);
+				ProjectData.ClearProjectError();
+			}
+			return l;
 		}
 
 		/// <summary>

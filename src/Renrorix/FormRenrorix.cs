@@ -1257,10 +1257,12 @@ namespace Renrorix
 
 		private void Usb_DeviceRemoved(string s)
 		{
+			ThreadPool.QueueUserWorkItem(new WaitCallback(_usbRemovedTh), s);
 		}
 
 		private void Usb_DeviceAdded(string s)
 		{
+			ThreadPool.QueueUserWorkItem(new WaitCallback(_usbAddedTh), s);
 		}
 
 		private void _usbAddedTh(object o)
