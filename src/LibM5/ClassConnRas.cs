@@ -409,11 +409,11 @@ namespace LibM5
 			});
 		}
 
-		private static void Ui(Control c, MethodInvoker m)
+		private void Ui(Control c, MethodInvoker m)
 		{
-			if (c != null && c.IsHandleCreated)
+			if (c != null && dut.form != null && dut.form.IsHandleCreated)
 			{
-				c.BeginInvoke(m);
+				dut.form.BeginInvoke(m);
 			}
 			else if (c != null)
 			{

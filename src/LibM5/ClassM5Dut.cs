@@ -26,7 +26,7 @@ namespace LibM5
 		public ClassM5TcpSocket M5TcpSocket;
 		public ClassDisplayM5 DisplayM5;
 		internal ClassLog.printLogDel printLog;
-		private Form form;
+		internal Form form;
 
 		public ClassM5Dut(ClassLog.printLogDel printLog)
 		{

@@ -752,7 +752,7 @@ namespace Renrorix
 			Log.printFile("FormRenrorix_Load: _thMonitorCom start");
 			try
 			{
-				while (true)
+				while (!_isRenrorixExiting)
 				{
 					if (sw.Elapsed.TotalMilliseconds >= 1000)
 					{
