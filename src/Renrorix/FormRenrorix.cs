@@ -741,7 +741,7 @@ namespace Renrorix
 			Log.printFile("FormRenrorix_Load: _thMonitorCom start");
 			try
 			{
-				while (true)
+				while (!_isRenrorixExiting)
 				{
 					if (sw.Elapsed.TotalMilliseconds >= 1000)
 					{
@@ -1245,10 +1245,12 @@ namespace Renrorix
 
 		private void Usb_DeviceRemoved(string s)
 		{
+			ThreadPool.QueueUserWorkItem(new WaitCallback(_usbRemovedTh), s);
 		}
 
 		private void Usb_DeviceAdded(string s)
 		{
+			ThreadPool.QueueUserWorkItem(new WaitCallback(_usbAddedTh), s);
 		}
 
 		private void _usbAddedTh(object o)
