@@ -54,12 +54,12 @@ namespace LibPaths
 
 		public static string GetVersionString()
 		{
-			return Assembly.GetEntryAssembly().GetName().Version.ToString();
+			return (Assembly.GetEntryAssembly() ?? Assembly.GetCallingAssembly()).GetName().Version.ToString();
 		}
 
 		public static string GetAppName()
 		{
-			return Assembly.GetEntryAssembly().GetName().Name;
+			return (Assembly.GetEntryAssembly() ?? Assembly.GetCallingAssembly()).GetName().Name;
 		}
 	}
 

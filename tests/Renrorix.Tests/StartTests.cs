@@ -77,6 +77,36 @@ namespace Renrorix.Tests
 		}
 
 		[Fact]
+		public void J17_LanguageChangesTextsAndComesBack()
+		{
+			var f = Avvia();
+			f.ItalianToolStripMenuItem.PerformClick();
+			Assert.Equal("Informazioni", f.AboutToolStripMenuItem.Text);
+			Chiudi(f);
+			f = Avvia();
+			Assert.True(f.ItalianToolStripMenuItem.Checked);
+			Assert.Equal("Informazioni", f.AboutToolStripMenuItem.Text);
+			Assert.Equal("Scaricamento", f.usrRenrorix1.tabDownload.Text);
+			f.EnglishToolStripMenuItem.PerformClick();
+			Assert.Equal("Download", f.usrRenrorix1.tabDownload.Text);
+			Chiudi(f);
+		}
+
+		[Fact]
+		public void J19_WebRemoteKeysAndCharacters()
+		{
+			Microsoft.VisualBasic.Interaction.SaveSetting("Renrorix", "WebServer", "Port", "8187");
+			var f = Avvia();
+			var wc = new WebClient();
+			Assert.Equal("FOO unknown", wc.DownloadString("http://127.0.0.1:8187/key?k=foo"));
+			Assert.Equal("DOWN", wc.DownloadString("http://127.0.0.1:8187/key?k=down"));
+			wc.DownloadString("http://127.0.0.1:8187/char?c=x");
+			Attendi(() => f.usrRenrorix1.txtCmdRenrorix.Text == "x", 3000);
+			Assert.Equal("x", f.usrRenrorix1.txtCmdRenrorix.Text);
+			Chiudi(f);
+		}
+
+		[Fact]
 		public void J18_UpdateComparedWithPublishedVersion()
 		{
 			Assert.True(ClassAggiorna.IsNuova("2.1.0", "2.0.0.0"));
