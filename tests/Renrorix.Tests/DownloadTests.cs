@@ -60,6 +60,9 @@ namespace Renrorix.Tests
 			var dut = new ClassM5Dut(s => { });
 			dut.CreateTcpUdp("", u.Usrbar1.LedStatusRas, u.lblRasStat, u.Usrbar1.ledConnM5, u.listboxConnRas, u.txtPhoneBook, u.lblErrorRas, u.ledEventRas, u.UsrM5Display1, "0", null, u.txtLogRas, null, u.lblDeviceIp, u.UsrConfigFile1.pbarPartial, u.lblnbytesRx, u.txtlinkStat, conn, null);
 			dut.M5TcpSocket.MemorizzaM5IP(conn.AddressIp);
+			dut.RasDut.AbilitaConnessione = true;
+			dut.RasDut.CambiaStato(ClassConnRas.Stati.Start, "test", true);
+			dut.RasDut.USBinitialState(false);
 			return dut;
 		}
 

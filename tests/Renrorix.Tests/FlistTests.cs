@@ -39,6 +39,9 @@ namespace Renrorix.Tests
 			var conn = new LibConnectionType.ClassConnection { TipoCon = LibConnectionType.ClassConnection.enumTipoConn.Ip, AddressIp = "127.0.0.1:" + port };
 			dut.CreateTcpUdp("", u.Usrbar1.LedStatusRas, u.lblRasStat, u.Usrbar1.ledConnM5, u.listboxConnRas, u.txtPhoneBook, u.lblErrorRas, u.ledEventRas, u.UsrM5Display1, "0", null, u.txtLogRas, null, u.lblDeviceIp, u.UsrConfigFile1.pbarPartial, u.lblnbytesRx, u.txtlinkStat, conn, null);
 			dut.M5TcpSocket.MemorizzaM5IP(conn.AddressIp);
+			dut.RasDut.AbilitaConnessione = true;
+			dut.RasDut.CambiaStato(ClassConnRas.Stati.Start, "test", true);
+			dut.RasDut.USBinitialState(false);
 			flist = new ClassFlist(new ClassFlist.classDataRefreshFlist { M5Dut = dut, TabControlFlist = u.TabControlFlist, ledCmdAsync = u.ledCmdAsync, lblReading = u.lblReading, lblNumCmd = u.lblNumCmd, lblDtmsFlist = u.lblDtmsFlist });
 			ClassFlist.lastFlist = flist;
 			ClassAcode.Acode = "";
