@@ -6,4 +6,4 @@ runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tool
 dotnet build Renrorix.slnx -nologo -v q
 gcc -shared -fPIC -o stubs/ptyshim.so stubs/ptyshim.c -ldl
 export MONO_IOMAP=all HOME="$(mktemp -d)" PATH="$PWD/stubs:$PATH" LD_PRELOAD="$PWD/stubs/ptyshim.so"
-timeout 1200 xvfb-run -a mono "$runner" tests/Renrorix.Tests/bin/Debug/Renrorix.Tests.dll -parallel none
+timeout 1200 xvfb-run -a mono "$runner" tests/Renrorix.Tests/bin/Debug/Renrorix.Tests.dll -parallel none -noappdomain

@@ -105,7 +105,7 @@ namespace LibConnectionType
 		/// </summary>
 		public static string CartellaStubs()
 		{
-			string d = AppDomain.CurrentDomain.BaseDirectory;
+			string d = Path.GetDirectoryName(typeof(ClassConnection).Assembly.Location);
 			try
 			{
 				while (d != null && !Directory.Exists(Path.Combine(d, "stubs")))

@@ -13,7 +13,7 @@ namespace Renrorix
 		{
 			try
 			{
-				foreach (Control c in new Control[] { tabConsole, tabFlist, tabConfig, tabDownload, tabFlash, tabDebug, btnReloadCflst, UsrCflst1.btnFlistValues, btnDownload, UsrConfigFile1.btnLoad, UsrConfigFile1.lblCustomCmd })
+				foreach (Control c in new Control[] { tabConsole, tabFlist, tabConfig, tabDownload, tabFlash, tabDebug, btnReloadCflst, UsrCflst1.btnFlistValues, btnDownload, UsrConfigFile1.btnLoad, UsrConfigFile1.lblCustomCmd, tabFlistValues, btnDTIME, Usrbar1.btnConnect, Usrbar1.btnDisconnect, btnRestart })
 				{
 					LibM5Language.ClassLingua.GetTraduction("#usrRenrorix.ImpostaLingua", c);
 				}

@@ -51,6 +51,7 @@ namespace Renrorix
 		public TabPage tabDownload = new TabPage("Download");
 		public TabPage tabFlash = new TabPage("Flash");
 		public TabPage tabDebug = new TabPage("Debug");
+		public TabPage tabFlistValues;
 		public RichTextBox RichTextBox1 = new RichTextBox();
 		public TextBox txtCmdRenrorix = new TextBox();
 		public LibM5Display.usrM5Display UsrM5Display1 = new LibM5Display.usrM5Display();
@@ -120,6 +121,7 @@ namespace Renrorix
 			btnDownload.Name = "btnDownload";
 			btnDownload.Text = "Download";
 			btnRestart.Text = "Restart";
+			btnRestart.Name = "btnRestart";
 			ledupDwnLoad.Caption = "...";
 			ledCmdAsync.Caption = "Cmd";
 			ledEventRas.Caption = "Event";
@@ -132,7 +134,8 @@ namespace Renrorix
 			var tabFlistTot = new TabControl { Dock = DockStyle.Fill };
 			UsrCflst1.Dock = DockStyle.Fill;
 			tabFlistTot.TabPages.Add(tabFlist);
-			tabFlistTot.TabPages.Add(Pagina("Values", UsrCflst1));
+			tabFlistValues = Pagina("Values", UsrCflst1);
+			tabFlistTot.TabPages.Add(tabFlistValues);
 			PanelMenu.Dock = DockStyle.Fill;
 			PanelMenu.Controls.Add(tabFlistTot);
 			// display
@@ -320,8 +323,8 @@ namespace Renrorix
 		public ClassLedCircle ledppp = new ClassLedCircle { Caption = "PPP" };
 		public Label lblConnType = new Label { AutoSize = true };
 		public Label lblModsv = new Label { AutoSize = true };
-		public Button btnConnect = new Button { Text = "Connect", AutoSize = true };
-		public Button btnDisconnect = new Button { Text = "Disconnect", AutoSize = true };
+		public Button btnConnect = new Button { Name = "btnConnect", Text = "Connect", AutoSize = true };
+		public Button btnDisconnect = new Button { Name = "btnDisconnect", Text = "Disconnect", AutoSize = true };
 
 		public usrBar()
 		{

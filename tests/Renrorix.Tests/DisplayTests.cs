@@ -20,7 +20,7 @@ namespace Renrorix.Tests
 			l.Start();
 			int port = ((IPEndPoint)l.LocalEndpoint).Port;
 			l.Stop();
-			string dir = AppDomain.CurrentDomain.BaseDirectory;
+			string dir = Path.GetDirectoryName(typeof(StartTests).Assembly.Location);
 			while (!File.Exists(Path.Combine(dir, "stubs", "m5device.py")))
 				dir = Path.GetDirectoryName(dir);
 			var dev = Process.Start(new ProcessStartInfo("python3", Path.Combine(dir, "stubs", "m5device.py") + " --port " + port) { UseShellExecute = false });

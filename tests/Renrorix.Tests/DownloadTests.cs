@@ -35,7 +35,7 @@ namespace Renrorix.Tests
 		/// <summary>The device stand-in on a copy of the SD card, and a link to it as the program makes one in IP mode.</summary>
 		private ClassM5Dut Dut(usrRenrorix u)
 		{
-			string root = AppDomain.CurrentDomain.BaseDirectory;
+			string root = Path.GetDirectoryName(typeof(StartTests).Assembly.Location);
 			while (!File.Exists(Path.Combine(root, "stubs", "m5device.py")))
 			{
 				root = Path.GetDirectoryName(root);

@@ -56,7 +56,7 @@ namespace Renrorix.Tests
 
 		static string Stubs()
 		{
-			string d = AppDomain.CurrentDomain.BaseDirectory;
+			string d = Path.GetDirectoryName(typeof(StartTests).Assembly.Location);
 			while (!Directory.Exists(Path.Combine(d, "stubs")))
 				d = Path.GetDirectoryName(d.TrimEnd('/'));
 			return Path.Combine(d, "stubs");

@@ -22,7 +22,7 @@ namespace Renrorix.Tests
 		/// <summary>The device stand-in, a link to it as the program makes one in IP mode, and a function list on the panel.</summary>
 		public FlistTests()
 		{
-			string root = AppDomain.CurrentDomain.BaseDirectory;
+			string root = Path.GetDirectoryName(typeof(StartTests).Assembly.Location);
 			while (!File.Exists(Path.Combine(root, "stubs", "m5device.py")))
 			{
 				root = Path.GetDirectoryName(root);

@@ -20,6 +20,14 @@ namespace Renrorix.Tests
 			}
 		}
 
+		// the form's thread keeps pumping while the page is asked from another thread
+		private static string Chiedi(string richiesta)
+		{
+			var t = System.Threading.Tasks.Task.Run(() => new WebClient().DownloadString("http://127.0.0.1:8187/" + richiesta));
+			Attendi(() => t.IsCompleted, 10000);
+			return t.Result;
+		}
+
 		internal static FormRenrorix Avvia()
 		{
 			ClassProcess.IsOk = true;
@@ -97,10 +105,9 @@ namespace Renrorix.Tests
 		{
 			Microsoft.VisualBasic.Interaction.SaveSetting("Renrorix", "WebServer", "Port", "8187");
 			var f = Avvia();
-			var wc = new WebClient();
-			Assert.Equal("FOO unknown", wc.DownloadString("http://127.0.0.1:8187/key?k=foo"));
-			Assert.Equal("DOWN", wc.DownloadString("http://127.0.0.1:8187/key?k=down"));
-			wc.DownloadString("http://127.0.0.1:8187/char?c=x");
+			Assert.Equal("FOO unknown", Chiedi("key?k=foo"));
+			Assert.Equal("DOWN", Chiedi("key?k=down"));
+			Chiedi("char?c=x");
 			Attendi(() => f.usrRenrorix1.txtCmdRenrorix.Text == "x", 3000);
 			Assert.Equal("x", f.usrRenrorix1.txtCmdRenrorix.Text);
 			Chiudi(f);
