@@ -174,6 +174,7 @@ namespace Renrorix.Tests
 		[Fact]
 		public void J12_DroppedConfigFileIsSent_ErrorsCounted()
 		{
+			ClassAcode.Livello = "L0";
 			var form = new FormRenrorix();
 			usrRenrorix u = form.usrRenrorix1;
 			ClassM5Dut dut = Dut(u);
