@@ -14,7 +14,8 @@ namespace Renrorix
 		/// </summary>
 		public void ShowHFLST(string modsv)
 		{
-			LibM5.Safe.Control.Text(("Function list " + modsv).Trim(), tabFlist);
+			string nome = LibM5Language.ClassLingua.GetTraduction("#usrRenrorix.ImpostaLingua", tabFlist.Name) ?? "Function list";
+			LibM5.Safe.Control.Text((nome + " " + modsv).Trim(), tabFlist);
 		}
 
 		/// <summary>
