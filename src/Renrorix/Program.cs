@@ -10,8 +10,11 @@ namespace Renrorix
 		[STAThread]
 		private static void Main()
 		{
-			Log.InitLog();
 			ClassProcess.Verifica();
+			if (ClassProcess.IsOk)
+			{
+				Log.InitLog();
+			}
 			Application.EnableVisualStyles();
 			ClassProcess.SplitterOn = true;
 			Application.Run(new FormRenrorix());
