@@ -459,6 +459,9 @@ namespace M5FlashLib
 							// Byte 3 of a reply repeats the command code when it succeeds. The
 							// same code with the high bit set (0x38 | 0x80 = 0xB8) marks an error,
 							// and byte 4 then holds the error code.
+							// An error reply sends the command again on the retry
+							byte sts0 = 0;
+							RX64M_command_change_status(ref sts0);
 							if ((RX64M_RX_Buf[3] == 0x38))
 							{
 								// A good first reply is written back unchanged before the final
@@ -820,6 +823,9 @@ namespace M5FlashLib
 						}
 					case 2: //State 2 : Verify if the data must be re-send
 						{
+							// An error reply sends the command again on the retry
+							byte sts0 = 0;
+							RX64M_command_change_status(ref sts0);
 							if ((RX64M_RX_Buf[3] == 0x32))
 							{
 								vfCOMHandle.sSerialWrite(ref RX64M_TX_Buf);
