@@ -94,11 +94,11 @@ namespace Renrorix
                         {
                             ';'
                         });
-                        // The value is the first field of the reply. When it has the form
-                        // "x:'12'", the part after the first ':' is kept with the quotes removed,
-                        // which gives 12.
+                        // The value is the first field of the reply. Only when it has the form
+                        // "x:'12'" the part after the first ':' is kept with the quotes removed,
+                        // which gives 12; any other reply (a date-time) stays whole.
                         string text4 = array[0];
-                        if (array[0].IndexOf(":") >= 0)
+                        if (array[0].IndexOf(":'") >= 0)
                         {
                             text4 = array[0].Split(new char[]
                             {

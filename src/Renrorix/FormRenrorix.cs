@@ -257,12 +257,12 @@ namespace Renrorix
 								{
 									if (usrRenrorix1.TabControlFlist.TabPages.Count > 0)
 									{
-										if (usrRenrorix1.TabControlFlist.TabPages[0].Controls != null)
+										if (usrRenrorix1.TabControlFlist.TabPages[usrRenrorix1.TabControlFlist.SelectedIndex].Controls != null)
 										{
-											if (usrRenrorix1.TabControlFlist.TabPages[0].Controls.Count > 0)
+											if (usrRenrorix1.TabControlFlist.TabPages[usrRenrorix1.TabControlFlist.SelectedIndex].Controls.Count > 0)
 											{
 												TreeView tv;
-												tv = (TreeView)usrRenrorix1.TabControlFlist.TabPages[0].Controls[0];
+												tv = (TreeView)usrRenrorix1.TabControlFlist.TabPages[usrRenrorix1.TabControlFlist.SelectedIndex].Controls[0];
 												TreeViewSelected(tv);
 											}
 										}

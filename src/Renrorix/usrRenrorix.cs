@@ -17,7 +17,8 @@ namespace Renrorix
 		{
 			Display,
 			txtRenrorix,
-			listRenrorix
+			listRenrorix,
+			Tools
 		}
 
 		public delegate void doRetstartEventHandler();
@@ -206,6 +207,10 @@ namespace Renrorix
 			UsrM5Display1.Click += (s, e) => setFocus(enumCtrActive.Display);
 			txtCmdRenrorix.Enter += (s, e) => ctrActive = enumCtrActive.txtRenrorix;
 			RichTextBox1.Click += (s, e) => setFocus(enumCtrActive.txtRenrorix);
+			foreach (TabPage t in new[] { tabConfig, tabDownload, tabFlash })
+			{
+				t.Enter += (s, e) => ctrActive = enumCtrActive.Tools;
+			}
 			Load += (s, e) =>
 			{
 				SplitRenrorix.SplitterDistance = Width / 4;
@@ -249,6 +254,15 @@ namespace Renrorix
 					Invoke(new setFocusDel(setFocus), c);
 					return;
 				}
+				// a console or list that is not shown is skipped
+				if (c == enumCtrActive.txtRenrorix && SpliRenrorixDisplay.Panel2Collapsed)
+				{
+					c = enumCtrActive.listRenrorix;
+				}
+				if (c == enumCtrActive.listRenrorix && SplitRenrorix.Panel1Collapsed)
+				{
+					c = enumCtrActive.Display;
+				}
 				ctrActive = c;
 				PanelDisplay.BorderStyle = c == enumCtrActive.Display ? BorderStyle.Fixed3D : BorderStyle.None;
 				PanelMenu.BorderStyle = c == enumCtrActive.listRenrorix ? BorderStyle.Fixed3D : BorderStyle.None;
@@ -260,9 +274,10 @@ namespace Renrorix
 					case enumCtrActive.txtRenrorix:
 						TabCtrlRenrorix.SelectedTab = tabConsole;
 						txtCmdRenrorix.Focus();
+						txtCmdRenrorix.Select(txtCmdRenrorix.TextLength, 0);
 						break;
 					case enumCtrActive.listRenrorix:
-						TabControlFlist.Focus();
+						(TabControlFlist.SelectedTab?.Controls.Count > 0 ? TabControlFlist.SelectedTab.Controls[0] : TabControlFlist).Focus();
 						break;
 				}
 			}

@@ -75,6 +75,15 @@ namespace Renrorix.Tests
 		}
 
 		[Fact]
+		public void TabSkipsTheListThatDisplayAndConsoleHide()
+		{
+			var u = new usrRenrorix();
+			usrRenrorix.ChangeAspect(LibM5.ClassFormAspect.enumType.DisplayEConsolRenrorix, u);
+			u.setFocus(usrRenrorix.enumCtrActive.listRenrorix);
+			Assert.Equal(usrRenrorix.enumCtrActive.Display, u.ctrActive);
+		}
+
+		[Fact]
 		public void ZoomKeepsTheLcdProportionsCentredStretchFills()
 		{
 			var d = new usrM5Display { Size = new Size(480, 400) };

@@ -125,6 +125,14 @@ namespace Renrorix.Tests
 			Assert.Equal(D9, dopo.UsrDownload1.dataFrom.Value.Date);
 			Assert.Equal(D11, dopo.UsrDownload1.dataTo.Value.Date);
 			Assert.Equal(Path.Combine(tmp, "save"), dopo.UsrDownload1.txtPathSave.Text);
+			// typing in the panel is not for the display
+			var f = new Form();
+			f.Controls.Add(dopo);
+			f.Show();
+			dopo.TabCtrlRenrorix.SelectedTab = dopo.tabDownload;
+			dopo.UsrDownload1.txtPathSave.Focus();
+			Assert.Equal(usrRenrorix.enumCtrActive.Tools, dopo.ctrActive);
+			f.Close();
 		}
 
 		[Fact]

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using LibM5;
@@ -15,7 +16,7 @@ namespace Renrorix.Tests
 	public class FlistTests : IDisposable
 	{
 		private readonly Process dev;
-		private readonly usrRenrorix u = new usrRenrorix();
+		private readonly usrRenrorix u = new FormRenrorix().usrRenrorix1;
 		private readonly ClassM5Dut dut = new ClassM5Dut(s => { });
 		private readonly ClassFlist flist;
 
@@ -105,6 +106,18 @@ namespace Renrorix.Tests
 			flist.thRefreshFlist(false);
 			cmd = Tree(4).Nodes[0].Nodes[1];
 			Assert.Equal(new object[] { 5, "5 System", 1, "DTIME=?" }, new object[] { u.TabControlFlist.TabCount, u.TabControlFlist.TabPages[4].Text, cmd.Level, cmd.Tag });
+			// Enter on the selected tab's node, as the form takes it: a query is sent, a set command waits for its value
+			var form = (FormRenrorix)u.Parent;
+			typeof(FormRenrorix).GetProperty("M5Dut", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, dut);
+			u.TabControlFlist.SelectedIndex = 4;
+			foreach (int i in new[] { 1, 2 })
+			{
+				u.ctrActive = usrRenrorix.enumCtrActive.listRenrorix;
+				Tree(4).SelectedNode = Tree(4).Nodes[0].Nodes[i];
+				typeof(FormRenrorix).GetMethod("keydownTh", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { new FormRenrorix.classdatakeydow { keyData = Keys.Return } });
+			}
+			Assert.Contains("> DTIME=?\n", u.RichTextBox1.Text);
+			Assert.Equal(new[] { "DTIME=", "6", "0" }, new[] { u.txtCmdRenrorix.Text, u.txtCmdRenrorix.SelectionStart.ToString(), u.txtCmdRenrorix.SelectionLength.ToString() });
 		}
 
 		[Fact]
@@ -197,6 +210,7 @@ namespace Renrorix.Tests
 			Assert.Equal(27, righe.Length);
 			Assert.Equal("1;1;Measure;Full scale 1;100.000;Full scale flow rate of range 1;Flow rate that gives 100 percent of the outputs in the flow unit;L1;FS1;0.001..99999.000", righe[0]);
 			Assert.Equal("100.0% [27]", c.lblDescFlist.Text);
+			Assert.Contains(";2026-12-11 10:30:00;", righe.Single(r => r.EndsWith(";DTIME;YYYY-MM-DD hh:mm:ss")));
 			Assert.Equal(28, File.ReadAllLines(c.txtFlistValues.Text).Length - 1);
 			dev.Kill();
 			dev.WaitForExit();

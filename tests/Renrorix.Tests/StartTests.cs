@@ -46,9 +46,16 @@ namespace Renrorix.Tests
 			Assert.True(f.IsDisposed);
 		}
 
+		// Tab as the form gets it (KeyUp)
+		private static void Tab(FormRenrorix f)
+		{
+			typeof(FormRenrorix).GetMethod("FormRenrorix_KeyUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(f, new object[] { f, new KeyEventArgs(Keys.Tab) });
+		}
+
 		[Fact]
 		public void J1_J2_J4_J10_LayoutSavedOnExitAndRestoredAtStart()
 		{
+			File.WriteAllText(Path.Combine(LibPaths.ClassPATH.CreaDirAppdataDownload(), "Flist_M5-2.05.txt"), "1,1,Measure,Full scale 1,FS1,Full scale,Help,L1");
 			var f = Avvia();
 			f.DisplayRenrorixConsoleToolStripMenuItem.PerformClick();
 			Assert.True(f.usrRenrorix1.SplitRenrorix.Panel1Collapsed);
@@ -66,8 +73,13 @@ namespace Renrorix.Tests
 			Assert.Equal(new System.Drawing.Size(1000, 700), f.Size);
 			f.DisplayOnlyToolStripMenuItem.PerformClick();
 			Assert.True(f.usrRenrorix1.SpliRenrorixDisplay.Panel2Collapsed);
+			Tab(f);
+			Assert.Equal(usrRenrorix.enumCtrActive.Display, f.usrRenrorix1.ctrActive);
 			f.ConfigDataloggerToolStripMenuItem.PerformClick();
 			Assert.False(f.usrRenrorix1.SplitRenrorix.Panel1Collapsed);
+			f.usrRenrorix1.setFocus(usrRenrorix.enumCtrActive.txtRenrorix);
+			Tab(f);
+			Assert.True(f.usrRenrorix1.TabControlFlist.SelectedTab.Controls[0].Focused);
 			Chiudi(f);
 		}
 
