@@ -118,11 +118,16 @@ setInterval(function(){d.src='display.png?'+Date.now()},1000)</script></body></h
 						CmdRenrorix?.Invoke(q["c"], ref rx);
 						break;
 					case "/key":
-						Tasto?.Invoke(q["k"], ref rx);
+						Tasto?.Invoke(q["k"] ?? "", ref rx);
 						break;
 					case "/mouse":
 						double x = double.Parse(q["x"], CultureInfo.InvariantCulture), y = double.Parse(q["y"], CultureInfo.InvariantCulture);
-						MethodInvoker clic = () => MouseXY?.Invoke(x, y, (short)Led.Width, Led.Height);
+						// the handler takes percentages of the form's rectangle: the clicked point of the display in it
+						MethodInvoker clic = () =>
+						{
+							Point p = Led.PointToScreen(new Point((int)Math.Round(x * Led.Width / 100), (int)Math.Round(y * Led.Height / 100)));
+							MouseXY?.Invoke((p.X - Desktop.Left) * 100.0 / Desktop.Width, (p.Y - Desktop.Top) * 100.0 / Desktop.Height, (short)Desktop.Width, Desktop.Height);
+						};
 						if (Desktop != null && Desktop.InvokeRequired)
 							Desktop.Invoke(clic);
 						else

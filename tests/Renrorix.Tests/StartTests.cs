@@ -110,6 +110,16 @@ namespace Renrorix.Tests
 			Chiedi("char?c=x");
 			Attendi(() => f.usrRenrorix1.txtCmdRenrorix.Text == "x", 3000);
 			Assert.Equal("x", f.usrRenrorix1.txtCmdRenrorix.Text);
+			Assert.Equal(" unknown", Chiedi("key"));
+			foreach (var vista in new[] { f.ConfigDataloggerToolStripMenuItem, f.DisplayRenrorixConsoleToolStripMenuItem, f.DisplayOnlyToolStripMenuItem })
+			{
+				vista.PerformClick();
+				f.usrRenrorix1.setFocus(usrRenrorix.enumCtrActive.txtRenrorix);
+				Chiedi("mouse?x=50&y=50");
+				Attendi(() => f.usrRenrorix1.ctrActive == usrRenrorix.enumCtrActive.Display && f.usrRenrorix1.UsrM5Display1.Focused, 3000);
+				Assert.Equal(usrRenrorix.enumCtrActive.Display, f.usrRenrorix1.ctrActive);
+				Assert.True(f.usrRenrorix1.UsrM5Display1.Focused);
+			}
 			Chiudi(f);
 		}
 
