@@ -44,6 +44,8 @@ namespace LibM5FlashUsr
 			btnStart.Text = "Start";
 			chkErase.Text = "Erase only";
 			btnFile.AutoSize = btnStart.AutoSize = chkErase.AutoSize = true;
+			// Disabled until Init or InitReset has given the port
+			btnFile.Enabled = btnStart.Enabled = chkErase.Enabled = false;
 			btnFile.Click += btnFile_Click;
 			btnStart.Click += btnStart_Click;
 			pnlComandi.Controls.AddRange(new Control[] { btnFile, btnStart, chkErase });

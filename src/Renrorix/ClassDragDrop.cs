@@ -48,6 +48,14 @@ namespace Renrorix
 				string file = FileDroppato(e);
 				if (Path.GetExtension(file).ToUpperInvariant() == ".M5F" && File.Exists(file))
 				{
+					// Read as the flash reads it: a file it would refuse is refused here, before FWUPD=LOADER
+					M5FlashLib.Board.Board_desc board = default(M5FlashLib.Board.Board_desc);
+					byte[] image = null;
+					if (!M5FlashLib.FSMFlash.LeggiM5F(file, ref board, ref image))
+					{
+						M5FlashLib.Module1.MsgErr("Not a valid .M5F file: " + file);
+						return false;
+					}
 					pathFileM5F = file;
 					return true;
 				}

@@ -93,8 +93,20 @@ namespace Renrorix.Tests
 			byte[] img = Enumerable.Range(0, 3000).Select(i => (byte)(i * 13)).ToArray();
 			File.WriteAllBytes(dir + "/fw.M5F", System.Text.Encoding.ASCII.GetBytes("M5;0;1;;m5_rx64m.bin;HS\n").Concat(img).ToArray());
 			File.WriteAllText(dir + "/fail_once", "38 C1");
-			var drop = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { dir + "/fw.M5F" }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
-			typeof(Control).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { drop });
+			File.WriteAllText(dir + "/x.M5F", "not a firmware file");
+			Action<string> drop = m5f => typeof(Control).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { m5f }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy) });
+			// The refused file's message box is closed from a timer
+			using (var t = new Timer { Interval = 200 })
+			{
+				t.Tick += (s, e) => Application.OpenForms.Cast<Form>().FirstOrDefault(d => d.GetType().Name == "MessageBoxForm")?.Close();
+				t.Start();
+				drop(dir + "/x.M5F");
+			}
+			StartTests.Attendi(() => Pannello(f).Contains("Not a valid .M5F file: " + dir + "/x.M5F"), 3000);
+			Assert.Contains("Not a valid .M5F file: " + dir + "/x.M5F", Pannello(f));
+			Assert.DoesNotContain("FWUPD", Uscita());
+			Assert.Contains(Directory.GetFiles(Environment.CurrentDirectory + "/c:/temp", "FlashErr_*.txt"), e => File.ReadAllText(e) == "Not a valid .M5F file: " + dir + "/x.M5F");
+			drop(dir + "/fw.M5F");
 			StartTests.Attendi(() => Pannello(f).Contains("Flash completed"), 30000);
 			Assert.Contains("FWUPD=LOADER", Uscita());
 			Assert.Contains("Disconnected!\r\nTry open port " + dir + "/com", Pannello(f));
