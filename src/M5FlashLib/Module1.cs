@@ -45,10 +45,12 @@ namespace M5FlashLib
 				// to the same file.
 				string text = "FlashErr_" + DateAndTime.Now.ToString("dd-MM-yyyy") + "_" + DateAndTime.Now.ToString("HH.mm.ss") + ".txt";
 				string text2 = "c:\\temp";
-				// File.AppendAllText does not create missing folders, so the folder is made first
-				// (nothing when it exists) as ClassFlistValue makes c:\temp\M5: under Mono
-				// (MONO_IOMAP) that is c:/temp in the working folder, where the file then goes.
-				Microsoft.VisualBasic.FileIO.FileSystem.CreateDirectory(text2);
+				if (!Directory.Exists(text2))
+				{
+					// File.AppendAllText does not create missing folders, so the folder must exist
+					// first.
+					Microsoft.VisualBasic.FileIO.FileSystem.CreateDirectory(text2);
+				}
 				text = Path.Combine(text2, text);
 				File.AppendAllText(text, s);
 			}
