@@ -371,13 +371,11 @@ namespace LibM5Language
                 {
                     if (RigheTabella[i].Trim().StartsWith("#"))
                     {
-                        if (!Esiste(RigheTabella[i], Capitoli))
+                        if (!Esiste(RigheTabella[i].Trim(' ').TrimEnd(';'), Capitoli))
                         {
                             var c = new classCapitolo();
-                            // Esiste compares the raw line, but the stored name has spaces and
-                            // trailing semicolons removed. A repeat is found only when both lines
-                            // are identical after that trimming; otherwise a second entry with the
-                            // same name is added, and lookups use the first one.
+                            // Esiste compares the name as it is stored, with spaces and trailing
+                            // semicolons removed, so a repeated header is found however it ends.
                             c.NomeCapitolo = RigheTabella[i].Trim(' ').TrimEnd(';');
                             c.indice = i;
                             Capitoli.Add(c);

@@ -208,6 +208,7 @@ namespace Renrorix
                 processStartInfo.FileName = processCallParam.filepath;
                 processStartInfo.Arguments = processCallParam.arguments;
                 processCallParam.p = Process.Start(processStartInfo);
+                processCallParam.p?.Dispose();
             }
             catch (Exception ex)
             {

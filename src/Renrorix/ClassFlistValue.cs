@@ -95,15 +95,16 @@ namespace Renrorix
                             ';'
                         });
                         // The value is the first field of the reply. Only when it has the form
-                        // "x:'12'" the part after the first ':' is kept with the quotes removed,
-                        // which gives 12; any other reply (a date-time) stays whole.
+                        // "x:'12'" the whole part after the first ':' is kept with the quotes
+                        // removed, which gives 12 ("x:'10:30'" gives 10:30); any other reply (a
+                        // date-time) stays whole.
                         string text4 = array[0];
                         if (array[0].IndexOf(":'") >= 0)
                         {
                             text4 = array[0].Split(new char[]
                             {
                                 ':'
-                            })[1].Replace("'", "");
+                            }, 2)[1].Replace("'", "");
                         }
                         // A reply saying the operative mode is not valid is written as an empty
                         // value instead of the error text.
@@ -138,15 +139,15 @@ namespace Renrorix
                             ";",
                             val.Flist.sortList[i].numeroMenu.ToString(),
                             ";",
-                            val.Flist.sortList[i].nomeMenu,
+                            val.Flist.sortList[i].nomeMenu.Replace(";", "~"),
                             ";",
-                            val.Flist.sortList[i].nomeFunzioneDisplay.Replace("]", "").Replace("[", ""),
+                            val.Flist.sortList[i].nomeFunzioneDisplay.Replace("]", "").Replace("[", "").Replace(";", "~"),
                             ";",
                             text4,
                             ";",
-                            val.Flist.sortList[i].descrizioneCodiceMnemonico,
+                            val.Flist.sortList[i].descrizioneCodiceMnemonico.Replace(";", "~"),
                             ";",
-                            val.Flist.sortList[i].Help,
+                            val.Flist.sortList[i].Help.Replace(";", "~"),
                             ";",
                             val.Flist.sortList[i].LivelloAccessoStr,
                             ";",

@@ -516,10 +516,6 @@ namespace Renrorix
 
 				M5Dut = new LibM5.ClassM5Dut(new LibM5.ClassLog.printLogDel(Stampa));
 				usrRenrorix1.M5Dut = M5Dut;
-				Log.printFile("FormRenrorix_Load: LoadImpostazioniAspetto");
-				var flistRef = Flist;
-				LoadImpostazioniAspetto(ref flistRef);
-				Flist = flistRef;
 				Log.printFile("FormRenrorix_Load: GestioneUsb");
 				GestioneUsb = new ClassGestioneUsb(usrRenrorix1.ListView1, usrRenrorix1.Usrbar1, ConnType, ChangeUSBPortToolStripMenuItem);
 				GestioneUsb.ParentForm = this;
@@ -545,6 +541,10 @@ namespace Renrorix
 				Flist = new LibM5.ClassFlist(classDataRefreshFlist);
 				usrRenrorix1.Flist = Flist;
 				LibM5.ClassFlist.lastFlist = Flist;
+				Log.printFile("FormRenrorix_Load: LoadImpostazioniAspetto");
+				var flistRef = Flist;
+				LoadImpostazioniAspetto(ref flistRef);
+				Flist = flistRef;
 				Log.printFile("FormRenrorix_Load: InitDownload");
 				usrRenrorix1.InitDownload(M5Dut, impostRenrorix, ConnType);
 				upDownLoadFile = usrRenrorix1.UsrDownload1.upDownLoadFile;
@@ -2149,16 +2149,19 @@ namespace Renrorix
 					if (rx == null || Operators.CompareString(rx.Trim(), "", false) == 0) // se impossibilitato a scrivere su porta
 					{
 						TopMostMessageBox.Show("Error communication!", "Attention!", MessageBoxButtons.OK, MessageBoxIcon.Error);
+						LibM5.Safe.TooStripEnabled(true, FlashToolStripMenuItem1, this);
 						return;
 					}
 					else if ((rx.IndexOf("102:MCPI MNEMONIC CODE NOT VALID") >= 0))
 					{
 						TopMostMessageBox.Show("MCPI MNEMONIC CODE NOT VALID!", "Attention!", MessageBoxButtons.OK, MessageBoxIcon.Error);
+						LibM5.Safe.TooStripEnabled(true, FlashToolStripMenuItem1, this);
 						return;
 					}
 					else if ((rx.IndexOf("104:MCPI ACCESS LEVEL NOT VALID") >= 0))
 					{
 						TopMostMessageBox.Show("ACCESS LEVEL NOT VALID!", "Attention!", MessageBoxButtons.OK, MessageBoxIcon.Error);
+						LibM5.Safe.TooStripEnabled(true, FlashToolStripMenuItem1, this);
 						return;
 					}
 

@@ -799,12 +799,11 @@ namespace Renrorix
                         if (JobFile.TipoSource == LibM5.ClassJobFile.enumSource.CustomPath || JobFile.TipoDays == LibM5.ClassJobFile.enumTipoDays.Today)
                             break;
 
-                        // The loop compares full DateTime values, time of day included. If From
-                        // carries a later time than To on the same day, the last day drops out of
-                        // the range. That can happen after rbToday sets From to the current time.
+                        // The loop compares the days alone, so a From time later than the To time
+                        // (as rbToday sets it) still keeps the last day of the range.
                         DataTemp = DataTemp.Add(TimeSpan.FromDays(1)); // data incrementa
                     }
-                    while (System.DateTime.Compare(DataTemp, dataTo.Value) <= 0);
+                    while (System.DateTime.Compare(DataTemp.Date, dataTo.Value.Date) <= 0);
                 }
             }
             catch (Exception ex)
@@ -969,6 +968,7 @@ namespace Renrorix
             }
             catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, "DialogSelectDownload.rbToday_CheckedChanged", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -985,6 +985,7 @@ namespace Renrorix
             }
             catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, "DialogSelectDownload.rbRange_CheckedChanged", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 

@@ -66,6 +66,13 @@ namespace Renrorix.Tests
 			Assert.False(dut.SendAsyncWait("MODSV?", ref rx, null, ref err));
 			dut.RasDut["MenuRestartConn.Click"] = true;
 			Assert.True(dut.SendAsyncWait("MODSV?", ref rx, null, ref err), err);
+			// the form in IP mode connects and closes
+			new ClassConnection { TipoCon = ClassConnection.enumTipoConn.Ip, AddressIp = "127.0.0.1:" + port }.Save();
+			var f = StartTests.Avvia();
+			StartTests.Attendi(() => f.usrRenrorix1.lblRasStat.Text == "CONNECTED");
+			new ClassConnection().Save();
+			Assert.Equal("CONNECTED", f.usrRenrorix1.lblRasStat.Text);
+			StartTests.Chiudi(f);
 		}
 
 		[Fact]

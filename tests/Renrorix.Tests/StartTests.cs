@@ -63,6 +63,7 @@ namespace Renrorix.Tests
 			f.ZoomToolStripMenuItem.PerformClick();
 			f.StrechToolStripMenuItem.PerformClick();
 			f.Size = new System.Drawing.Size(1000, 700);
+			f.DividedByMenuMenuItem.PerformClick();
 			Chiudi(f);
 
 			f = Avvia();
@@ -71,6 +72,7 @@ namespace Renrorix.Tests
 			Assert.Equal(1.2f, f.usrRenrorix1.RichTextBox1.ZoomFactor, 2);
 			Assert.True(f.StrechToolStripMenuItem.Checked);
 			Assert.Equal(new System.Drawing.Size(1000, 700), f.Size);
+			Assert.Equal(LibM5.ClassFlist.enumTipo.DividedByMenu, f.usrRenrorix1.Flist.GetTipo());
 			f.DisplayOnlyToolStripMenuItem.PerformClick();
 			Assert.True(f.usrRenrorix1.SpliRenrorixDisplay.Panel2Collapsed);
 			Tab(f);
