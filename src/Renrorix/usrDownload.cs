@@ -799,8 +799,8 @@ namespace Renrorix
                         if (JobFile.TipoSource == LibM5.ClassJobFile.enumSource.CustomPath || JobFile.TipoDays == LibM5.ClassJobFile.enumTipoDays.Today)
                             break;
 
-                        // The loop compares the days alone, so a From time later than the To time
-                        // (as rbToday sets it) still keeps the last day of the range.
+                        // The loop compares the days alone, so the time of day that the pickers
+                        // carry never drops the last day of the range.
                         DataTemp = DataTemp.Add(TimeSpan.FromDays(1)); // data incrementa
                     }
                     while (System.DateTime.Compare(DataTemp.Date, dataTo.Value.Date) <= 0);
