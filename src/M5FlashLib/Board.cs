@@ -52,7 +52,7 @@ namespace M5FlashLib
 		/// <summary>
 		/// Starts equal to MAX_HWCODE_NUM.
 		/// </summary>
-		public static byte BoardConnected = 15;
+		public static byte BoardConnected = MAX_HWCODE_NUM;
 		public static string LS_com = "LS";
 		public static string HS_com = "HS";
 		/// <summary>

@@ -13,7 +13,7 @@ namespace M5FlashLib
 		public ushort RX64M_FSM_Check_retries(byte[] bytes)
 		{
 			ushort functionReturnValue = default;
-			var endianess = default(byte);
+			var state = default(byte);
 
 			try
 			{
@@ -30,16 +30,15 @@ namespace M5FlashLib
 				else
 				{
 					// With no retries left, the whole sequence falls back to state 0.
-					endianess = 0;
-					sTransitionFSM(ref endianess);
+					state = 0;
+					sTransitionFSM(ref state);
 					Log("RX64M_FSM_Check_retries() ---->  cf_ERROR");
 					functionReturnValue = cf_ERROR;
 				}
 			}
 			catch (Exception ex)
 			{
-				var errStr = ex.Source;
-				vfStrErrorString = "Class name: FSMBoot\r\n\r\nError source: " + errStr + "\r\n" + "\r\nError StackTrace: " + ex.StackTrace + "\r\n" + "\r\nError Message: " + ex.Message;
+				vfStrErrorString = "Class name: FSMBoot\r\n\r\nError source: " + ex.Source + "\r\n" + "\r\nError StackTrace: " + ex.StackTrace + "\r\n" + "\r\nError Message: " + ex.Message;
 				Module1.MsgErr(vfStrErrorString);
 				functionReturnValue = 0;
 			}
@@ -56,7 +55,7 @@ namespace M5FlashLib
 		/// </summary>
 		public ushort RX64M_FSM()
 		{
-			var endianess = default(byte);
+			var state = default(byte);
 			ushort functionReturnValue = default;
 
 			try
@@ -68,8 +67,8 @@ namespace M5FlashLib
 							functionReturnValue = RX64M_Device_Type_Acquisition_Cmd();
 							if ((functionReturnValue == 1))
 							{
-								endianess = 1;
-								RX64M_change_sts(ref endianess);
+								state = 1;
+								RX64M_change_sts(ref state);
 							}
 							else if ((functionReturnValue == cf_ERROR))
 							{
@@ -86,14 +85,14 @@ namespace M5FlashLib
 
 					case 1:
 						{
-							endianess = 0;
+							state = 0;
 							// Zero is passed as the endian byte, and it is sent as byte 4 of the
 							// frame.
-							functionReturnValue = RX64M_Endian_Notification_Cmd(ref endianess);
+							functionReturnValue = RX64M_Endian_Notification_Cmd(ref state);
 							if ((functionReturnValue == 1))
 							{
-								endianess = 2;
-								RX64M_change_sts(ref endianess);
+								state = 2;
+								RX64M_change_sts(ref state);
 							}
 							else if ((functionReturnValue == cf_ERROR))
 							{
@@ -110,8 +109,8 @@ namespace M5FlashLib
 							functionReturnValue = RX64M_Frequency_Setting_Cmd();
 							if ((functionReturnValue == 1))
 							{
-								endianess = 3;
-								RX64M_change_sts(ref endianess);
+								state = 3;
+								RX64M_change_sts(ref state);
 							}
 							else if ((functionReturnValue == cf_ERROR))
 							{
@@ -131,8 +130,8 @@ namespace M5FlashLib
 							functionReturnValue = RX64M_Bit_Rate_Setting_Cmd(ref vfProgrammingBaudRate);
 							if ((functionReturnValue == 1))
 							{
-								endianess = 4;
-								RX64M_change_sts(ref endianess);
+								state = 4;
+								RX64M_change_sts(ref state);
 							}
 							else if ((functionReturnValue == cf_ERROR))
 							{
@@ -148,8 +147,8 @@ namespace M5FlashLib
 					        functionReturnValue = RX64M_Synchronization_Cmd();
 					        if ((functionReturnValue == 1))
 					        {
-					            endianess = 5;
-					            RX64M_change_sts(ref endianess);
+					            state = 5;
+					            RX64M_change_sts(ref state);
 					        }
 					        else if ((functionReturnValue == cf_ERROR))
 					        {
@@ -165,8 +164,8 @@ namespace M5FlashLib
 							functionReturnValue = RX64M_ID_Authentication_Mode_Acquisition_Cmd();
 							if ((functionReturnValue == 1))
 							{
-								endianess = 6;
-								RX64M_change_sts(ref endianess);
+								state = 6;
+								RX64M_change_sts(ref state);
 							}
 							else if ((functionReturnValue == cf_ERROR))
 							{
@@ -185,8 +184,8 @@ namespace M5FlashLib
 							functionReturnValue = RX64M_Area_Erase_Cmd(16);
 							if ((functionReturnValue == 1))
 							{
-								endianess = 7;
-								RX64M_change_sts(ref endianess);
+								state = 7;
+								RX64M_change_sts(ref state);
 							}
 							else if ((functionReturnValue == cf_ERROR))
 							{
@@ -202,8 +201,8 @@ namespace M5FlashLib
 							functionReturnValue = RX64M_Area_Erase_Cmd(32);
 							if ((functionReturnValue == 1))
 							{
-								endianess = 8;
-								RX64M_change_sts(ref endianess);
+								state = 8;
+								RX64M_change_sts(ref state);
 							}
 							else if ((functionReturnValue == cf_ERROR))
 							{
@@ -224,13 +223,13 @@ namespace M5FlashLib
 								// skipped.
 								if ((vfBootModeActive == eBootModes.cfERASE_ONLY))
 								{
-									endianess = 101;
-									sTransitionFSM(ref endianess);
+									state = (byte)cfFSM_DONE;
+									sTransitionFSM(ref state);
 								}
 								else
 								{
-									endianess = 9;
-									RX64M_change_sts(ref endianess);
+									state = 9;
+									RX64M_change_sts(ref state);
 								}
 							}
 							else if ((functionReturnValue == cf_ERROR))
@@ -247,8 +246,8 @@ namespace M5FlashLib
 							functionReturnValue = RX64M_Configuration_Clearing_Cmd();
 							if ((functionReturnValue == 1))
 							{
-								endianess = 10;
-								RX64M_change_sts(ref endianess);
+								state = 10;
+								RX64M_change_sts(ref state);
 							}
 							else if ((functionReturnValue == cf_ERROR))
 							{
@@ -264,8 +263,8 @@ namespace M5FlashLib
 							functionReturnValue = RX64M_Programming_Cmd();
 							if ((functionReturnValue == 1))
 							{
-								endianess = 11;
-								RX64M_change_sts(ref endianess);
+								state = 11;
+								RX64M_change_sts(ref state);
 							}
 							else if ((functionReturnValue == cf_ERROR))
 							{
@@ -281,8 +280,8 @@ namespace M5FlashLib
 							functionReturnValue = RX64M_OFS_Setting_Cmd();
 							if ((functionReturnValue == 1))
 							{
-								endianess = 12;
-								RX64M_change_sts(ref endianess);
+								state = 12;
+								RX64M_change_sts(ref state);
 							}
 							else if ((functionReturnValue == cf_ERROR))
 							{
@@ -298,8 +297,8 @@ namespace M5FlashLib
 							functionReturnValue = RX64M_Endian_Setting_Cmd();
 							if ((functionReturnValue == 1))
 							{
-								endianess = 13;
-								RX64M_change_sts(ref endianess);
+								state = 13;
+								RX64M_change_sts(ref state);
 							}
 							else if ((functionReturnValue == cf_ERROR))
 							{
@@ -315,8 +314,8 @@ namespace M5FlashLib
 							functionReturnValue = RX64M_ID_code_setting_Cmd();
 							if ((functionReturnValue == 1))
 							{
-								endianess = 14;
-								RX64M_change_sts(ref endianess);
+								state = 14;
+								RX64M_change_sts(ref state);
 							}
 							else if ((functionReturnValue == cf_ERROR))
 							{
@@ -332,8 +331,8 @@ namespace M5FlashLib
 							functionReturnValue = RX64M_ID_code_acquisition_Cmd();
 							if ((functionReturnValue == 1))
 							{
-								endianess = 15;
-								RX64M_change_sts(ref endianess);
+								state = 15;
+								RX64M_change_sts(ref state);
 							}
 							else if ((functionReturnValue == cf_ERROR))
 							{
@@ -351,8 +350,8 @@ namespace M5FlashLib
 							functionReturnValue = RX64M_command_protection_setting_Cmd();
 							if ((functionReturnValue == 1))
 							{
-								endianess = 101;
-								sTransitionFSM(ref endianess);
+								state = (byte)cfFSM_DONE;
+								sTransitionFSM(ref state);
 							}
 							else if ((functionReturnValue == cf_ERROR))
 							{
@@ -368,8 +367,8 @@ namespace M5FlashLib
 							// An unknown step number records an error text and restarts from state
 							// 0 without using up a retry.
 							vfFSMErrorHandle = "FSM Status Unknow";
-							endianess = 0;
-							sTransitionFSM(ref endianess);
+							state = 0;
+							sTransitionFSM(ref state);
 							break;
 						}
 				}
@@ -378,8 +377,7 @@ namespace M5FlashLib
 			}
 			catch (Exception ex)
 			{
-				var errStr = ex.Source;
-				vfStrErrorString = "Class name: FSMBoot\r\n\r\nError source: " + errStr + "\r\n" + "\r\nError StackTrace: " + ex.StackTrace + "\r\n" + "\r\nError Message: " + ex.Message;
+				vfStrErrorString = "Class name: FSMBoot\r\n\r\nError source: " + ex.Source + "\r\n" + "\r\nError StackTrace: " + ex.StackTrace + "\r\n" + "\r\nError Message: " + ex.Message;
 				Module1.MsgErr(vfStrErrorString);
 				functionReturnValue = vfActualState;
 			}
@@ -413,8 +411,8 @@ namespace M5FlashLib
 							RX64M_TX_Buf[4] = 0xC7;
 							RX64M_TX_Buf[5] = 0x3;
 							vfCOMHandle.sSerialWrite(ref RX64M_TX_Buf);
-							byte endianess = 1;
-							RX64M_command_change_status(ref endianess);
+							byte st = 1;
+							RX64M_command_change_status(ref st);
 							break;
 						}
                     case 1: //State 1 : Response
@@ -440,13 +438,13 @@ namespace M5FlashLib
 								// and RX_Buf now point to the same array. Sub-state 2 therefore
 								// writes back exactly the frame that was received.
 								RX64M_TX_Buf = RX64M_RX_Buf;
-								byte endianess = 2;
-								RX64M_command_change_status(ref endianess);
+								byte st = 2;
+								RX64M_command_change_status(ref st);
 							}
 							else
 							{
-								byte endianess = 0;
-								RX64M_command_change_status(ref endianess);
+								byte st = 0;
+								RX64M_command_change_status(ref st);
 								vfFSMErrorHandle = "RX64M Device Type Acquisition Command" + "\r\n" + "Serial - Timeout error";
 								functionReturnValue = cf_ERROR;
 							}
@@ -467,8 +465,8 @@ namespace M5FlashLib
 								// A good first reply is written back unchanged before the final
 								// reply is read.
 								vfCOMHandle.sSerialWrite(ref RX64M_TX_Buf);
-								byte endianess = 3;
-								RX64M_command_change_status(ref endianess);
+								byte st = 3;
+								RX64M_command_change_status(ref st);
 							}
 							else if ((RX64M_RX_Buf[3] == 0xB8))
 							{
@@ -519,14 +517,14 @@ namespace M5FlashLib
 								RX64M_RX_Buf = new byte[Byte_Received - 1 + 1];
 								for (uint i = 0u, loopTo1 = checked((uint)(Byte_Received - 1)); i <= loopTo1; i++)
 									RX64M_RX_Buf[(int)i] = vfCOMHandle.afByteSerialBuffer[(int)i];
-								byte endianess = 4;
-								RX64M_command_change_status(ref endianess);
+								byte st = 4;
+								RX64M_command_change_status(ref st);
 
 							}
 							else
 							{
-								byte endianess = 0;
-								RX64M_command_change_status(ref endianess);
+								byte st = 0;
+								RX64M_command_change_status(ref st);
 								vfFSMErrorHandle = "RX64M Device Type Acquisition Command" + "\r\n" + "Serial - Timeout error";
 								functionReturnValue = cf_ERROR;
 							}
@@ -539,8 +537,8 @@ namespace M5FlashLib
 									// The sub-state is reset before the reply is checked, so that
 									// the next command, or a retry of this one, starts by sending
 									// again.
-									byte endianess = 0;
-									RX64M_command_change_status(ref endianess);
+									byte st = 0;
+									RX64M_command_change_status(ref st);
 									if ((RX64M_RX_Buf[3] == 0x38))
 									{
 										vfFSMProgressHandle.ProgressStr = "Device Type Acquisition --> OK";
@@ -588,8 +586,8 @@ namespace M5FlashLib
 
 					default:
 						{
-							byte endianess = 0;
-							RX64M_command_change_status(ref endianess);
+							byte st = 0;
+							RX64M_command_change_status(ref st);
 							vfFSMErrorHandle = "RX64M Device Type Acquisition Command" + "\r\n" + "Programming send command - Software error";
 							functionReturnValue = cf_ERROR;
 							break;
@@ -598,8 +596,7 @@ namespace M5FlashLib
 			}
 			catch (Exception ex)
 			{
-				var errStr = ex.Source;
-				vfStrErrorString = "Class name: FSMBoot\r\n\r\nError source: " + errStr + "\r\n" + "\r\nError StackTrace: " + ex.StackTrace + "\r\n" + "\r\nError Message: " + ex.Message;
+				vfStrErrorString = "Class name: FSMBoot\r\n\r\nError source: " + ex.Source + "\r\n" + "\r\nError StackTrace: " + ex.StackTrace + "\r\n" + "\r\nError Message: " + ex.Message;
 				Module1.MsgErr(vfStrErrorString);
 				functionReturnValue = 0;
 			}
@@ -634,8 +631,8 @@ namespace M5FlashLib
 							RX64M_TX_Buf[5] = checksum;
 							RX64M_TX_Buf[6] = 0x3;
 							vfCOMHandle.sSerialWrite(ref RX64M_TX_Buf);
-							byte endianess1 = 1;
-							RX64M_command_change_status(ref endianess1);
+							byte st = 1;
+							RX64M_command_change_status(ref st);
 							break;
 						}
 					case 1:
@@ -655,13 +652,13 @@ namespace M5FlashLib
 								RX64M_RX_Buf = new byte[Byte_Received - 1 + 1];
 								for (uint i = 0u, loopTo = checked((uint)(Byte_Received - 1)); i <= loopTo; i++)
 									RX64M_RX_Buf[(int)i] = vfCOMHandle.afByteSerialBuffer[(int)i];
-								byte endianess1 = 2;
-								RX64M_command_change_status(ref endianess1);
+								byte st = 2;
+								RX64M_command_change_status(ref st);
 							}
 							else
 							{
-								byte endianess1 = 0;
-								RX64M_command_change_status(ref endianess1);
+								byte st = 0;
+								RX64M_command_change_status(ref st);
 								vfFSMErrorHandle = "RX64M Endian Notification Command" + "\r\n" + "Serial - Timeout error";
 								functionReturnValue = cf_ERROR;
 							}
@@ -672,8 +669,8 @@ namespace M5FlashLib
 						{
 							{
 								{
-									byte endianess1 = 0;
-									RX64M_command_change_status(ref endianess1);
+									byte st = 0;
+									RX64M_command_change_status(ref st);
 									if ((RX64M_RX_Buf[3] == 0x36))
 									{
 										vfFSMProgressHandle.ProgressStr = "Endian Notification     --> OK";
@@ -725,8 +722,8 @@ namespace M5FlashLib
 
 					default:
 						{
-							byte endianess1 = 0;
-							RX64M_command_change_status(ref endianess1);
+							byte st = 0;
+							RX64M_command_change_status(ref st);
 							vfFSMErrorHandle = "RX64M Endian Notification Command" + "\r\n" + "Programming send command - Software error";
 							functionReturnValue = cf_ERROR;
 							break;
@@ -735,8 +732,7 @@ namespace M5FlashLib
 			}
 			catch (Exception ex)
 			{
-				var errStr = ex.Source;
-				vfStrErrorString = "Class name: FSMBoot\r\n\r\nError source: " + errStr + "\r\n" + "\r\nError StackTrace: " + ex.StackTrace + "\r\n" + "\r\nError Message: " + ex.Message;
+				vfStrErrorString = "Class name: FSMBoot\r\n\r\nError source: " + ex.Source + "\r\n" + "\r\nError StackTrace: " + ex.StackTrace + "\r\n" + "\r\nError Message: " + ex.Message;
 				// Unlike the device-type command, this handler does not set a result. The method
 				// then returns the value it had before the exception.
 				Module1.MsgErr(vfStrErrorString);
@@ -784,8 +780,8 @@ namespace M5FlashLib
 							RX64M_TX_Buf[12] = checksum;
 							RX64M_TX_Buf[13] = 0x3;
 							vfCOMHandle.sSerialWrite(ref RX64M_TX_Buf);
-							byte endianess = 1;
-							RX64M_command_change_status(ref endianess);
+							byte st = 1;
+							RX64M_command_change_status(ref st);
 							break;
 						}
 					case 1:
@@ -807,13 +803,13 @@ namespace M5FlashLib
 								// can be written back in sub-state 2, before the final reply is
 								// read in sub-state 3.
 								RX64M_TX_Buf = RX64M_RX_Buf;
-								byte endianess = 2;
-								RX64M_command_change_status(ref endianess);
+								byte st = 2;
+								RX64M_command_change_status(ref st);
 							}
 							else
 							{
-								byte endianess = 0;
-								RX64M_command_change_status(ref endianess);
+								byte st = 0;
+								RX64M_command_change_status(ref st);
 								vfFSMErrorHandle = "RX64M Frequency Setting Command" + "\r\n" + "Serial - Timeout error";
 								functionReturnValue = cf_ERROR;
 							}
@@ -829,8 +825,8 @@ namespace M5FlashLib
 							if ((RX64M_RX_Buf[3] == 0x32))
 							{
 								vfCOMHandle.sSerialWrite(ref RX64M_TX_Buf);
-								byte endianess = 3;
-								RX64M_command_change_status(ref endianess);
+								byte st = 3;
+								RX64M_command_change_status(ref st);
 							}
 							else if ((RX64M_RX_Buf[3] == 0xB2))
 							{
@@ -895,13 +891,13 @@ namespace M5FlashLib
 								for (uint i = 0u, loopTo2 = checked((uint)(Byte_Received - 1)); i <= loopTo2; i++)
 									RX64M_RX_Buf[(int)i] = vfCOMHandle.afByteSerialBuffer[(int)i];
 
-								byte endianess = 4;
-								RX64M_command_change_status(ref endianess);
+								byte st = 4;
+								RX64M_command_change_status(ref st);
 							}
 							else
 							{
-								byte endianess = 0;
-								RX64M_command_change_status(ref endianess);
+								byte st = 0;
+								RX64M_command_change_status(ref st);
 								vfFSMErrorHandle = "RX64M Frequency Setting Command" + "\r\n" + "Serial - Timeout error";
 								functionReturnValue = cf_ERROR;
 							}
@@ -913,8 +909,8 @@ namespace M5FlashLib
 						{
 							{
 								{
-									byte endianess = 0;
-									RX64M_command_change_status(ref endianess);
+									byte st = 0;
+									RX64M_command_change_status(ref st);
 									if ((RX64M_RX_Buf[3] == 0x32))
 									{
 										vfFSMProgressHandle.ProgressStr = "Frequency Setting       --> OK";
@@ -970,8 +966,8 @@ namespace M5FlashLib
 						}
 					default:
 						{
-							byte endianess = 0;
-							RX64M_command_change_status(ref endianess);
+							byte st = 0;
+							RX64M_command_change_status(ref st);
 							vfFSMErrorHandle = "RX64M Frequency Setting Command" + "\r\n" + "Programming send command - Software error";
 							functionReturnValue = cf_ERROR;
 							break;
@@ -980,8 +976,7 @@ namespace M5FlashLib
 			}
 			catch (Exception ex)
 			{
-				var errStr = ex.Source;
-				vfStrErrorString = "Class name: FSMBoot\r\n\r\nError source: " + errStr + "\r\n" + "\r\nError StackTrace: " + ex.StackTrace + "\r\n" + "\r\nError Message: " + ex.Message;
+				vfStrErrorString = "Class name: FSMBoot\r\n\r\nError source: " + ex.Source + "\r\n" + "\r\nError StackTrace: " + ex.StackTrace + "\r\n" + "\r\nError Message: " + ex.Message;
 				Module1.MsgErr(vfStrErrorString);
 			}
 
@@ -1011,7 +1006,7 @@ namespace M5FlashLib
 						// Bytes 4 to 6 carry bits 31 to 8 of Value, from the high byte down, and
 						// byte 7 is always zero. For example, a Value of 0x00012C00 is sent as 00
 						// 01 2C 00.
-						var Value = bitrate * RX64M_RX_DELAY_MS;
+						var Value = bitrate * RX64M_BIT_RATE_UNIT;
 						RX64M_TX_Buf[4] = (byte)((Value & 0xFF000000) >> 24);
 						RX64M_TX_Buf[5] = (byte)((Value & 0xFF0000) >> 16);
 						RX64M_TX_Buf[6] = (byte)((Value & 0xFF00) >> 8);
@@ -1025,9 +1020,9 @@ namespace M5FlashLib
 						RX64M_TX_Buf[9] = 0x3;
 
 						vfCOMHandle.sSerialWrite(ref RX64M_TX_Buf);
-						byte endianess = 1;
+						byte st = 1;
 
-						RX64M_command_change_status(ref endianess);
+						RX64M_command_change_status(ref st);
 						break;
 					}
 				case 1: //State 1 : Acquire the response
@@ -1043,14 +1038,14 @@ namespace M5FlashLib
 							RX64M_RX_Buf = new byte[Byte_Received - 1 + 1];
 							for (uint i = 0u, loopTo3 = checked((uint)(Byte_Received - 1)); i <= loopTo3; i++)
 								RX64M_RX_Buf[(int)i] = vfCOMHandle.afByteSerialBuffer[(int)i];
-							byte endianess = 2;
+							byte st = 2;
 
-							RX64M_command_change_status(ref endianess);
+							RX64M_command_change_status(ref st);
 						}
 						else
 						{
-							byte endianess = 0;
-							RX64M_command_change_status(ref endianess);
+							byte st = 0;
+							RX64M_command_change_status(ref st);
 							vfFSMErrorHandle = "RX64M Bit-Rate Setting Command" + "\r\n" + "Serial - Timeout error";
 							functionReturnValue = cf_ERROR;
 						}
@@ -1061,8 +1056,8 @@ namespace M5FlashLib
 					{
 						{
 							{
-								byte endianess = 0;
-								RX64M_command_change_status(ref endianess);
+								byte st = 0;
+								RX64M_command_change_status(ref st);
 
 								if ((RX64M_RX_Buf[3] == 0x34))
 								{
@@ -1129,8 +1124,8 @@ namespace M5FlashLib
 
 				default:
 					{
-						byte endianess = 0;
-						RX64M_command_change_status(ref endianess);
+						byte st = 0;
+						RX64M_command_change_status(ref st);
 						vfFSMErrorHandle = "RX64M Bit-Rate Setting Command" + "\r\n" + "Programming send command - Software error";
 						functionReturnValue = cf_ERROR;
 						break;
@@ -1139,8 +1134,7 @@ namespace M5FlashLib
 		}
 		catch (Exception ex)
 		{
-			var errStr = ex.Source;
-			vfStrErrorString = "Class name: FSMBoot\r\n\r\nError source: " + errStr + "\r\n" + "\r\nError StackTrace: " + ex.StackTrace + "\r\n" + "\r\nError Message: " + ex.Message;
+			vfStrErrorString = "Class name: FSMBoot\r\n\r\nError source: " + ex.Source + "\r\n" + "\r\nError StackTrace: " + ex.StackTrace + "\r\n" + "\r\nError Message: " + ex.Message;
 			Module1.MsgErr(vfStrErrorString);
 		}
 

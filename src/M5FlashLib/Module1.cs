@@ -43,16 +43,16 @@ namespace M5FlashLib
 			{
 				// The name carries the time to the second, so calls within the same second append
 				// to the same file.
-				string text = "FlashErr_" + DateAndTime.Now.ToString("dd-MM-yyyy") + "_" + DateAndTime.Now.ToString("HH.mm.ss") + ".txt";
-				string text2 = "c:\\temp";
-				if (!Directory.Exists(text2))
+				string nomeFile = "FlashErr_" + DateAndTime.Now.ToString("dd-MM-yyyy") + "_" + DateAndTime.Now.ToString("HH.mm.ss") + ".txt";
+				string cartella = "c:\\temp";
+				if (!Directory.Exists(cartella))
 				{
 					// File.AppendAllText does not create missing folders, so the folder must exist
 					// first.
-					Microsoft.VisualBasic.FileIO.FileSystem.CreateDirectory(text2);
+					Microsoft.VisualBasic.FileIO.FileSystem.CreateDirectory(cartella);
 				}
-				text = Path.Combine(text2, text);
-				File.AppendAllText(text, s);
+				nomeFile = Path.Combine(cartella, nomeFile);
+				File.AppendAllText(nomeFile, s);
 			}
 			catch (Exception ex)
 			{

@@ -25,7 +25,7 @@ namespace M5FlashLib
 		public const uint cfFLASH_START = 0xFFC00000u;
 		private const ushort cf_ERROR = 0xFFFF;
 		// vfProgrammingBaudRate is in hundreds of bit/s
-		private const uint RX64M_RX_DELAY_MS = 100;
+		private const uint RX64M_BIT_RATE_UNIT = 100;
 		private byte error_retry = cfMAX_RETRY;
 		internal string vfFSMErrorHandle = "";
 		private string vfStrErrorString = "";
@@ -265,8 +265,7 @@ namespace M5FlashLib
 			}
 			catch (Exception ex)
 			{
-				var errStr = ex.Source;
-				vfStrErrorString = "Class name: FSMBoot\r\n\r\nError source: " + errStr + "\r\n" + "\r\nError StackTrace: " + ex.StackTrace + "\r\n" + "\r\nError Message: " + ex.Message;
+				vfStrErrorString = "Class name: FSMBoot\r\n\r\nError source: " + ex.Source + "\r\n" + "\r\nError StackTrace: " + ex.StackTrace + "\r\n" + "\r\nError Message: " + ex.Message;
 				Module1.MsgErr(vfStrErrorString);
 			}
 			return functionReturnValue;
@@ -326,8 +325,7 @@ namespace M5FlashLib
 			}
 			catch (Exception ex)
 			{
-				var errStr = ex.Source;
-				vfStrErrorString = "Class name: FSMBoot\r\n\r\nError source: " + errStr + "\r\n" + "\r\nError StackTrace: " + ex.StackTrace + "\r\n" + "\r\nError Message: " + ex.Message;
+				vfStrErrorString = "Class name: FSMBoot\r\n\r\nError source: " + ex.Source + "\r\n" + "\r\nError StackTrace: " + ex.StackTrace + "\r\n" + "\r\nError Message: " + ex.Message;
 				Module1.MsgErr(vfStrErrorString);
 			}
 			return functionReturnValue;
@@ -450,8 +448,7 @@ namespace M5FlashLib
 			}
 			catch (Exception ex)
 			{
-				var errStr = ex.Source;
-				vfStrErrorString = "Class name: FSMBoot\r\n\r\nError source: " + errStr + "\r\n" + "\r\nError StackTrace: " + ex.StackTrace + "\r\n" + "\r\nError Message: " + ex.Message;
+				vfStrErrorString = "Class name: FSMBoot\r\n\r\nError source: " + ex.Source + "\r\n" + "\r\nError StackTrace: " + ex.StackTrace + "\r\n" + "\r\nError Message: " + ex.Message;
 				Module1.MsgErr(vfStrErrorString);
 			}
 			return functionReturnValue;
