@@ -158,10 +158,10 @@ namespace Renrorix
         {
             try
             {
-                string text = "c:\\temp\\log\\";
-                string text2 = "LastLog.txt";
+                string cartella = "c:\\temp\\log\\";
+                string nomeFile = "LastLog.txt";
                 // The last-log path is fixed. If the file is missing, Notepad itself reports it.
-                Interaction.Shell("notepad.exe \"" + text + text2 + "\"", AppWinStyle.NormalFocus, false, -1);
+                Interaction.Shell("notepad.exe \"" + cartella + nomeFile + "\"", AppWinStyle.NormalFocus, false, -1);
             }
             catch (Exception ex)
             {

@@ -53,7 +53,7 @@ namespace Renrorix
             {
                 string rx = "";
                 string rxSingleRx = "";
-                string text = "";
+                string tx = "";
                 List<string> righeFlist = new List<string>();
                 // The button stays disabled for the whole scan and is re-enabled in the finally
                 // block, even if the scan fails.
@@ -62,35 +62,29 @@ namespace Renrorix
                 {
                     val.pbarTot.Value = 0;
                 }
-                double num4 = 0.0;
-                int num;
                 for (int i = 0; i <= val.Flist.sortList.Count - 1; i = checked(i + 1))
                 {
                     // Progress is computed before item i is sent, so it never reaches 100 inside
                     // the loop. For example, i = 2 of 8 gives 25.0 and the label shows "25.0%
                     // [3]".
-                    double num2 = (double)(checked(100 * i)) / (double)val.Flist.sortList.Count;
-                    num4 = num2;
+                    double percentuale = (double)(checked(100 * i)) / (double)val.Flist.sortList.Count;
                     if (val.pbarTot != null)
                     {
-                        val.pbarTot.Value = checked((int)Math.Round(num4));
+                        val.pbarTot.Value = checked((int)Math.Round(percentuale));
                     }
-                    string text2 = Strings.Format(num4, "0.0");
-                    string text3 = "% [";
                     checked
                     {
-                        int num3 = i + 1;
-                        Safe.Control.Text(text2 + text3 + num3.ToString() + "]", val.lblDescFlist);
+                        Safe.Control.Text(Strings.Format(percentuale, "0.0") + "% [" + (i + 1).ToString() + "]", val.lblDescFlist);
                         // Builds the query and the range query for one parameter in a single
                         // command, separated by ';'.
-                        text = ClassAcode.AccodaPwdIfNoL0(val.Flist.sortList[i].CodiceMnemonicoSenzaPar + "?;" + val.Flist.sortList[i].CodiceMnemonicoSenzaPar + "=?");
+                        tx = ClassAcode.AccodaPwdIfNoL0(val.Flist.sortList[i].CodiceMnemonicoSenzaPar + "?;" + val.Flist.sortList[i].CodiceMnemonicoSenzaPar + "=?");
                     }
                     // A parameter whose send fails gets no row, so FlistValues.csv can have fewer
                     // rows than the list.
-                    if (val.M5Dut.SendAsyncWait(text, ref rx, null, ref rxSingleRx))
+                    if (val.M5Dut.SendAsyncWait(tx, ref rx, null, ref rxSingleRx))
                     {
-                        rx = ClassAcode.TogliRxOkAcode(text, rx);
-                        string[] array = rx.Split(new char[]
+                        rx = ClassAcode.TogliRxOkAcode(tx, rx);
+                        string[] campi = rx.Split(new char[]
                         {
                             ';'
                         });
@@ -98,42 +92,42 @@ namespace Renrorix
                         // "x:'12'" the whole part after the first ':' is kept with the quotes
                         // removed, which gives 12 ("x:'10:30'" gives 10:30); any other reply (a
                         // date-time) stays whole.
-                        string text4 = array[0];
-                        if (array[0].IndexOf(":'") >= 0)
+                        string valore = campi[0];
+                        if (campi[0].IndexOf(":'") >= 0)
                         {
-                            text4 = array[0].Split(new char[]
+                            valore = campi[0].Split(new char[]
                             {
                                 ':'
                             }, 2)[1].Replace("'", "");
                         }
                         // A reply saying the operative mode is not valid is written as an empty
                         // value instead of the error text.
-                        if (text4.IndexOf("MCPI OPERATIVE MODE NOT VALID") >= 0)
+                        if (valore.IndexOf("MCPI OPERATIVE MODE NOT VALID") >= 0)
                         {
-                            text4 = "";
+                            valore = "";
                         }
-                        string text5 = "";
+                        string range = "";
                         checked
                         {
-                            num = array.Length - 1;
+                            int ultimoCampo = campi.Length - 1;
                             // All fields after the first are joined back with ';' to form the
                             // range column. For example, "v;0;100" gives "0;100".
-                            for (int m = 1; m <= num; m++)
+                            for (int m = 1; m <= ultimoCampo; m++)
                             {
-                                text5 += array[m];
-                                if (m < array.Length - 1)
+                                range += campi[m];
+                                if (m < campi.Length - 1)
                                 {
-                                    text5 += ";";
+                                    range += ";";
                                 }
                             }
                         }
-                        if (text5.IndexOf("MCPI OPERATIVE MODE NOT VALID") >= 0)
+                        if (range.IndexOf("MCPI OPERATIVE MODE NOT VALID") >= 0)
                         {
-                            text5 = "";
+                            range = "";
                         }
                         // The first field must be NumeroFunzione, because getRIg matches rows by
                         // that leading number.
-                        string text6 = string.Concat(new string[]
+                        string riga = string.Concat(new string[]
                         {
                             val.Flist.sortList[i].NumeroFunzione.ToString(),
                             ";",
@@ -143,7 +137,7 @@ namespace Renrorix
                             ";",
                             val.Flist.sortList[i].nomeFunzioneDisplay.Replace("]", "").Replace("[", "").Replace(";", "~"),
                             ";",
-                            text4,
+                            valore,
                             ";",
                             val.Flist.sortList[i].descrizioneCodiceMnemonico.Replace(";", "~"),
                             ";",
@@ -153,9 +147,9 @@ namespace Renrorix
                             ";",
                             val.Flist.sortList[i].CodiceMnemonicoSenzaPar.Replace(";", "~"),
                             ";",
-                            text5
+                            range
                         });
-                        righeFlist.Add(text6);
+                        righeFlist.Add(riga);
                         // An access-level error only raises a non-blocking message box. The row
                         // has already been added.
                         if (rx.IndexOf("104:MCPI ACCESS LEVEL NOT VALID") >= 0)
@@ -168,58 +162,54 @@ namespace Renrorix
                 {
                     val.pbarTot.Value = 100;
                 }
-                string text7 = Strings.Format(100.0, "0.0");
-                string text8 = "% [";
                 checked
                 {
                     // The final label shows Count, the number of items read.
-                    int num3 = val.Flist.sortList.Count;
-                    Safe.Control.Text(text7 + text8 + num3.ToString() + "]", val.lblDescFlist);
-                    string text9 = "n°;Numero Funzione;Numero Menu ;Nome Menu;Nome Funzione Display;Value;Descrizione;Help; Access level;Renrorix command;Range\r\n";
-                    int num5 = 0;
-                    num3 = val.Flist.sortList.Count - 1;
+                    Safe.Control.Text(Strings.Format(100.0, "0.0") + "% [" + val.Flist.sortList.Count.ToString() + "]", val.lblDescFlist);
+                    string csvCompleto = "n°;Numero Funzione;Numero Menu ;Nome Menu;Nome Funzione Display;Value;Descrizione;Help; Access level;Renrorix command;Range\r\n";
+                    int maxNumeroFunzione = 0;
+                    int ultimoIndice = val.Flist.sortList.Count - 1;
                     // Finds the highest function number, which sets the row count of the complete
                     // file. A value that is not an integer throws and aborts the whole export.
-                    for (int k = 0; k <= num3; k = checked(k + 1))
+                    for (int k = 0; k <= ultimoIndice; k = checked(k + 1))
                     {
-                        int num6 = Conversions.ToInteger(val.Flist.sortList[k].NumeroFunzione);
-                        if (num6 > num5)
+                        int numeroFunzione = Conversions.ToInteger(val.Flist.sortList[k].NumeroFunzione);
+                        if (numeroFunzione > maxNumeroFunzione)
                         {
-                            num5 = num6;
+                            maxNumeroFunzione = numeroFunzione;
                         }
                     }
-                    List<ClassFlistValue.classRig> list = new List<ClassFlistValue.classRig>();
-                    int num7 = num5;
+                    List<ClassFlistValue.classRig> righeComplete = new List<ClassFlistValue.classRig>();
                     // Writes one row for every number from 0 to the maximum. Numbers with no reply
                     // get an empty row, so the complete file shows the gaps.
-                    for (int i = 0; i <= num7; i = checked(i + 1))
+                    for (int i = 0; i <= maxNumeroFunzione; i = checked(i + 1))
                     {
                         ClassFlistValue.classRig item = new ClassFlistValue.classRig
                         {
                             index = i,
                             riga = ClassFlistValue.getRIg(i, righeFlist)
                         };
-                        list.Add(item);
+                        righeComplete.Add(item);
                     }
-                    int num8 = list.Count - 1;
-                    for (int k = 0; k <= num8; k = checked(k + 1))
+                    int ultimaRiga = righeComplete.Count - 1;
+                    for (int k = 0; k <= ultimaRiga; k = checked(k + 1))
                     {
-                        text9 = string.Concat(new string[]
+                        csvCompleto = string.Concat(new string[]
                         {
-                            text9,
-                            list[k].index.ToString(),
+                            csvCompleto,
+                            righeComplete[k].index.ToString(),
                             ";",
-                            list[k].riga,
+                            righeComplete[k].riga,
                             "\r\n"
                         });
                     }
-                    string text10 = "";
+                    string csvFlist = "";
                     checked
                     {
-                        num3 = righeFlist.Count - 1;
-                        for (int k = 0; k <= num3; k = checked(k + 1))
+                        ultimoIndice = righeFlist.Count - 1;
+                        for (int k = 0; k <= ultimoIndice; k = checked(k + 1))
                         {
-                            text10 = text10 + righeFlist[k] + "\r\n";
+                            csvFlist = csvFlist + righeFlist[k] + "\r\n";
                         }
                         // Both files are overwritten on every run. Only the complete file's path
                         // is shown in the text box.
@@ -228,11 +218,11 @@ namespace Renrorix
                         {
                             My.MyProject.Computer.FileSystem.CreateDirectory(path);
                         }
-                        string text11 = My.MyProject.Computer.FileSystem.CombinePath(path, "FlistValuesComplete.csv");
-                        My.MyProject.Computer.FileSystem.WriteAllText(text11, text9, false);
-                        Safe.Control.Text(text11, val.txt);
+                        string fileCompleto = My.MyProject.Computer.FileSystem.CombinePath(path, "FlistValuesComplete.csv");
+                        My.MyProject.Computer.FileSystem.WriteAllText(fileCompleto, csvCompleto, false);
+                        Safe.Control.Text(fileCompleto, val.txt);
                         string file = My.MyProject.Computer.FileSystem.CombinePath(path, "FlistValues.csv");
-                        My.MyProject.Computer.FileSystem.WriteAllText(file, text10, false);
+                        My.MyProject.Computer.FileSystem.WriteAllText(file, csvFlist, false);
                     }
                 }
             }
@@ -240,7 +230,7 @@ namespace Renrorix
             {
                 ProjectData.SetProjectError(ex);
                 Exception ex2 = ex;
-                int num = (int)MessageBox.Show(ex2.Message + "\r\n" + ex2.StackTrace, "readcflstyh", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(ex2.Message + "\r\n" + ex2.StackTrace, "readcflstyh", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 ProjectData.ClearProjectError();
             }
             finally
@@ -260,8 +250,8 @@ namespace Renrorix
             {
                 checked
                 {
-                    int num = l.Count - 1;
-                    for (int i = 0; i <= num; i++)
+                    int ultimoIndice = l.Count - 1;
+                    for (int i = 0; i <= ultimoIndice; i++)
                     {
                         if (Conversions.ToInteger(l[i].Split(new char[]
                         {

@@ -45,8 +45,8 @@ namespace Renrorix
             try
             {
                 string path = ClassPATH.CreaDirAppdataDownload();
-                string text = My.MyProject.Computer.FileSystem.CombinePath(path, NomeFileLog);
-                My.MyProject.Computer.FileSystem.WriteAllText(text, "", false);
+                string fileLog = My.MyProject.Computer.FileSystem.CombinePath(path, NomeFileLog);
+                My.MyProject.Computer.FileSystem.WriteAllText(fileLog, "", false);
             }
             catch (Exception ex)
             {
@@ -65,8 +65,8 @@ namespace Renrorix
             try
             {
                 string path = ClassPATH.CreaDirAppdataDownload();
-                string text = My.MyProject.Computer.FileSystem.CombinePath(path, NomeFileLog);
-                My.MyProject.Computer.FileSystem.WriteAllText(text, "[" + DateAndTime.Now.TimeOfDay.ToString() + "] " + s + "\r\n", true);
+                string fileLog = My.MyProject.Computer.FileSystem.CombinePath(path, NomeFileLog);
+                My.MyProject.Computer.FileSystem.WriteAllText(fileLog, "[" + DateAndTime.Now.TimeOfDay.ToString() + "] " + s + "\r\n", true);
             }
             catch (Exception ex)
             {
