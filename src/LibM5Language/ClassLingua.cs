@@ -106,10 +106,7 @@ namespace LibM5Language
         {
             try
             {
-                string voce = "";
-                voce = GetTraduction(NomeCapitolo, ctrl.Name);
-
-                tooltip.SetToolTip(ctrl, voce);
+                tooltip.SetToolTip(ctrl, GetTraduction(NomeCapitolo, ctrl.Name));
             }
             catch (Exception ex)
             {
@@ -170,9 +167,7 @@ namespace LibM5Language
         {
             try
             {
-                var voce = _getTraduction(NomeCapitolo, Voce);
-
-                return voce;
+                return _getTraduction(NomeCapitolo, Voce);
             }
             catch (Exception ex)
             {
@@ -317,8 +312,7 @@ namespace LibM5Language
         {
             try
             {
-                int i = -1;
-                i = GetLinguaEnumValIndex(ling);
+                int i = GetLinguaEnumValIndex(ling);
                 // GetLinguaEnumValIndex returns a position among the header's language columns,
                 // and the text sits one cell later because cell 0 holds the key. The upper bound
                 // allows i up to s.Length, so only the lower bound keeps the index in range; a
@@ -356,8 +350,7 @@ namespace LibM5Language
                 int indiceParte = 0;
                 while (indiceParte < parts.Length)
                 {
-                    string x = parts[indiceParte];
-                    RigheTabella.Add(x.Replace("\t", " "));
+                    RigheTabella.Add(parts[indiceParte].Replace("\t", " "));
                     indiceParte += 1;
                 }
 
@@ -450,8 +443,7 @@ namespace LibM5Language
         {
             try
             {
-                voce = voce.Trim(' ').Trim('"');
-                return voce;
+                return voce.Trim(' ').Trim('"');
             }
             catch (Exception ex)
             {

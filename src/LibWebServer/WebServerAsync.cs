@@ -16,7 +16,7 @@ namespace LibWebServer
 	/// </summary>
 	public class WebServerAsync
 	{
-		public delegate void CmdRenrorixEventHandler(string Tasto, ref string Rx);
+		public delegate void CmdRenrorixEventHandler(string Cmd, ref string Rx);
 		public delegate void TastoEventHandler(string Tasto, ref string RxTasto);
 		public delegate void MouseXYEventHandler(double x_perc, double y_perc, short w, int h);
 		public delegate void KeyPressCharEventHandler(string key);
@@ -164,7 +164,7 @@ setInterval(function(){d.src='display.png?'+Date.now()},1000)</script></body></h
 		/// <summary>The display control drawn on the UI thread and encoded as PNG.</summary>
 		private byte[] DisplayPng()
 		{
-			byte[] functionReturnValue = null;
+			byte[] png = null;
 			try
 			{
 				if (Led.InvokeRequired)
@@ -174,7 +174,7 @@ setInterval(function(){d.src='display.png?'+Date.now()},1000)</script></body></h
 				{
 					Led.DrawToBitmap(bmp, new Rectangle(0, 0, bmp.Width, bmp.Height));
 					bmp.Save(ms, ImageFormat.Png);
-					functionReturnValue = ms.ToArray();
+					png = ms.ToArray();
 				}
 			}
 			catch (Exception ex)
@@ -184,7 +184,7 @@ setInterval(function(){d.src='display.png?'+Date.now()},1000)</script></body></h
 				LogSafe.Scrivi(eex.Message);
 				ProjectData.ClearProjectError();
 			}
-			return functionReturnValue;
+			return png;
 		}
 	}
 }

@@ -151,7 +151,7 @@ namespace Renrorix
 				Exception ex2 = ex;
 				ProjectData.ClearProjectError();
 			}
-			return default(bool);
+			return false;
 		}
 
 		void FormRenrorix_DragDrop(object sender, DragEventArgs e)
@@ -261,9 +261,7 @@ namespace Renrorix
 										{
 											if (usrRenrorix1.TabControlFlist.TabPages[usrRenrorix1.TabControlFlist.SelectedIndex].Controls.Count > 0)
 											{
-												TreeView tv;
-												tv = (TreeView)usrRenrorix1.TabControlFlist.TabPages[usrRenrorix1.TabControlFlist.SelectedIndex].Controls[0];
-												TreeViewSelected(tv);
+												TreeViewSelected((TreeView)usrRenrorix1.TabControlFlist.TabPages[usrRenrorix1.TabControlFlist.SelectedIndex].Controls[0]);
 											}
 										}
 									}
@@ -299,8 +297,6 @@ namespace Renrorix
 					}
 					else
 					{
-						string s;
-						s = tv.SelectedNode.Text;
 						//****************  cerca il comando selezionato
 						if (tv.SelectedNode.Tag != null)
 						{
@@ -432,7 +428,7 @@ namespace Renrorix
 				if (impostRenrorix.Aspect.LoadLanguage(ref lang))
 				{
 
-					Log.printFile("LoadLanguage loaded: " + Conversions.ToString(lang));
+					Log.printFile("LoadLanguage loaded: " + lang);
 					if (Operators.CompareString(lang.ToUpper(), LibM5Language.ClassLingua.enumLingua.Chinese.ToString().ToUpper(), false) == 0)
 					{
 						LibM5Language.ClassLingua.Language = LibM5Language.ClassLingua.enumLingua.Chinese;
@@ -623,14 +619,13 @@ namespace Renrorix
 
 		}
 
-		private void webSrv_CmdRenrorix(string Tasto, ref string Rx)
+		private void webSrv_CmdRenrorix(string Cmd, ref string Rx)
 		{
 			try
 			{
-				var sTasto = Tasto;
 				if (M5Dut.RasDut.IsConnected)
 				{
-					usrRenrorix1.AddTxtCmd(sTasto, M5Dut, true, ref Rx);
+					usrRenrorix1.AddTxtCmd(Cmd, M5Dut, true, ref Rx);
 				}
 				else
 				{
@@ -954,7 +949,7 @@ namespace Renrorix
 				{
 					if (split_renrorix != 0)
 					{
-						usrRenrorix1.SplitRenrorix.SplitterDistance = (int)split_renrorix;
+						usrRenrorix1.SplitRenrorix.SplitterDistance = split_renrorix;
 					}
 				}
 
@@ -1018,7 +1013,7 @@ namespace Renrorix
 
 				if (ConnType.TipoCon == LibConnectionType.ClassConnection.enumTipoConn.USB | ConnType.TipoCon == LibConnectionType.ClassConnection.enumTipoConn.Custom)
 				{
-					M5Dut.CreateOjects(entryName, usrRenrorix1.Usrbar1.LedStatusRas, usrRenrorix1.lblRasStat, usrRenrorix1.Usrbar1.ledConnM5, usrRenrorix1.listboxConnRas, usrRenrorix1.txtPhoneBook, usrRenrorix1.lblErrorRas, usrRenrorix1.ledEventRas, usrRenrorix1.UsrM5Display1, suffNumMedia, (LibCtrl.ClassLedCircle)null, usrRenrorix1.txtLogRas, upDownLoadFile, usrRenrorix1.lblDeviceIp, usrRenrorix1.UsrConfigFile1.pbarPartial, usrRenrorix1.lblnbytesRx, usrRenrorix1.txtlinkStat, ConnType, this);
+					M5Dut.CreateOjects(entryName, usrRenrorix1.Usrbar1.LedStatusRas, usrRenrorix1.lblRasStat, usrRenrorix1.Usrbar1.ledConnM5, usrRenrorix1.listboxConnRas, usrRenrorix1.txtPhoneBook, usrRenrorix1.lblErrorRas, usrRenrorix1.ledEventRas, usrRenrorix1.UsrM5Display1, suffNumMedia, null, usrRenrorix1.txtLogRas, upDownLoadFile, usrRenrorix1.lblDeviceIp, usrRenrorix1.UsrConfigFile1.pbarPartial, usrRenrorix1.lblnbytesRx, usrRenrorix1.txtlinkStat, ConnType, this);
 				}
 
 				if (ConnType.TipoCon == LibConnectionType.ClassConnection.enumTipoConn.Ip)
@@ -1097,7 +1092,6 @@ namespace Renrorix
 		{
 			try
 			{
-				string[] sep = { Environment.NewLine };
 				if (usrRenrorix1.txtlog.InvokeRequired)
 				{
 					usrRenrorix1.txtlog.BeginInvoke(new _StampaDel(Stampa), s);
@@ -1573,7 +1567,7 @@ namespace Renrorix
 					{
 						usrRenrorix1.TabCtrlRenrorix.SelectedIndex = 0;
 						string srx = "";
-						if (e.Node.Tag.ToString().ToString().EndsWith("?") | e.Node.Tag.ToString().ToString().EndsWith("=?"))
+						if (e.Node.Tag.ToString().EndsWith("?") | e.Node.Tag.ToString().EndsWith("=?"))
 						{
 							usrRenrorix1.AddTxtCmd(e.Node.Tag.ToString(), M5Dut, true, ref srx);
 						}
