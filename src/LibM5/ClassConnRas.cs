@@ -344,7 +344,7 @@ namespace LibM5
 			try
 			{
 				chiudi = false;
-				bool era = IsConnected;
+				bool eraConnesso = IsConnected;
 				IsConnected = false;
 				ReleaseHandles();
 				if (err.Length > 0)
@@ -358,7 +358,7 @@ namespace LibM5
 					ledEvento.Colore = err.Length > 0 ? Color.Red : Color.Gray;
 				}
 				CambiaStato(Stati.DISCONNECTED, motivo, false);
-				if (era)
+				if (eraConnesso)
 				{
 					dut.OnRasDisconnected();
 				}
@@ -371,7 +371,7 @@ namespace LibM5
 		}
 
 		/// <summary>
-		/// Runs the OS dial-up service (its stand-in in stubs) and shows what it printed.
+		/// Runs the dial-up service (rasdial.py in the stubs folder) and shows what it printed.
 		/// </summary>
 		private string Rasdial(string args, out Process p)
 		{

@@ -123,11 +123,11 @@ namespace LibM5Display
 			}
 		}
 
-		public void setValTasti(int a, int b)
+		public void setValTasti(int a, int tasto)
 		{
 			try
 			{
-				Invia("KEY=" + b);
+				Invia("KEY=" + tasto);
 			}
 			catch (Exception ex)
 			{

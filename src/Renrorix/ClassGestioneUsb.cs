@@ -49,9 +49,9 @@ namespace Renrorix
 
 		/// <summary>
 		/// Searches the ports, sets LastComActive and gives back its entry ("" when none). Unless the caller handles
-		/// the change itself (b), raises ComChanged when the active port changes.
+		/// the change itself (callerHandlesChange), raises ComChanged when the active port changes.
 		/// </summary>
-		public string GetActiveEntryNameAndActiveCom(string caller, bool b)
+		public string GetActiveEntryNameAndActiveCom(string caller, bool callerHandlesChange)
 		{
 			lock (this)
 			{
@@ -63,12 +63,12 @@ namespace Renrorix
 					var voci = ClassConnection.LeggiPbk(conn.PhoneBook());
 					foreach (string[] v in voci)
 					{
-						bool c = v[1].Length > 0 && File.Exists(v[1]);
-						if (c && (attivo == null || v[1] == LastComActive || attivo[1] == escluso))
+						bool presente = v[1].Length > 0 && File.Exists(v[1]);
+						if (presente && (attivo == null || v[1] == LastComActive || attivo[1] == escluso))
 						{
 							attivo = v;
 						}
-						righe.Add(new ListViewItem(new[] { v[1], c ? "M5" : "not present", v[0] }));
+						righe.Add(new ListViewItem(new[] { v[1], presente ? "M5" : "not present", v[0] }));
 					}
 					foreach (string p in Directory.GetFiles("/dev", "ttyACM*"))
 					{
@@ -85,7 +85,7 @@ namespace Renrorix
 					string old = LastComActive;
 					LastComActive = attivo == null ? "" : attivo[1];
 					Mostra(righe, attivo != null);
-					if (!b && old != LastComActive)
+					if (!callerHandlesChange && old != LastComActive)
 					{
 						ComChanged?.Invoke(new classUsbRas { Com = LastComActive, Entry = attivo == null ? "" : attivo[0] });
 					}

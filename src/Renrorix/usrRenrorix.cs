@@ -311,10 +311,10 @@ namespace Renrorix
 		/// <summary>
 		/// Keeps the tools in view beside the display; the menu item then offers the display.
 		/// </summary>
-		public void ShowCtrlDsply(ref string s)
+		public void ShowCtrlDsply(ref string toolBarNuovoTesto)
 		{
 			Invoke(new ShowDel(() => SpliRenrorixDisplay.Panel2Collapsed = false));
-			s = "Display";
+			toolBarNuovoTesto = "Display";
 		}
 
 		public void ShowFlash()
@@ -347,9 +347,9 @@ namespace Renrorix
 			Controls.AddRange(new Control[] { LedStatusRas, ledConnM5, ledppp, lblConnType, lblModsv, btnConnect, btnDisconnect });
 		}
 
-		public void SetModsv(string m)
+		public void SetModsv(string modsv)
 		{
-			LibM5.Safe.Control.Text(m, lblModsv);
+			LibM5.Safe.Control.Text(modsv, lblModsv);
 		}
 
 		public void SetConnType(string tipo)
