@@ -1,4 +1,4 @@
-# Stand-in for the M5 device: its TCP command protocol (see RULES.md), function table, display and SD card.
+# Stand-in for the M5 device: its TCP command protocol, function table, display and SD card.
 import argparse, base64, csv, os, re, socket, socketserver, tempfile, threading
 
 HERE = os.path.dirname(os.path.abspath(__file__))

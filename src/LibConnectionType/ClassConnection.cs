@@ -101,7 +101,7 @@ namespace LibConnectionType
 		}
 
 		/// <summary>
-		/// The stand-ins folder (stubs), searched from the program's folder upwards.
+		/// The stubs folder, searched from the program's folder upwards.
 		/// </summary>
 		public static string CartellaStubs()
 		{
@@ -122,7 +122,7 @@ namespace LibConnectionType
 		}
 
 		/// <summary>
-		/// The phonebook in use: the chosen file, else the stand-ins' m5.pbk.
+		/// The phonebook in use: the chosen file, else m5.pbk in the stubs folder.
 		/// </summary>
 		public string PhoneBook()
 		{

@@ -12,7 +12,7 @@ namespace Renrorix.My
 namespace Renrorix.My.Resources
 {
 	/// <summary>
-	/// The program's pictures. The art is missing: each one is a blank 16x16 placeholder.
+	/// The program's pictures: each one is a blank 16x16 bitmap.
 	/// </summary>
 	internal static class Resources
 	{
