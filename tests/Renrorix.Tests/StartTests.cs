@@ -92,8 +92,7 @@ namespace Renrorix.Tests
 			Log.printFile("old line");
 			Log.InitLog();
 			Assert.Equal("", File.ReadAllText(log));
-			var f = Avvia();
-			Chiudi(f);
+			Chiudi(Avvia());
 			Assert.Contains("FormRenrorix_Load end", File.ReadAllText(log));
 			Assert.Contains("exitRenrorixTh end", File.ReadAllText(log));
 		}
