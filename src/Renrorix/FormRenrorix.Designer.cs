@@ -108,14 +108,14 @@ namespace Renrorix
 			// 
 			// MenuRestartConn
 			// 
-			this.MenuRestartConn.Image = (System.Drawing.Image)(Renrorix.My.Resources.Resources.refresh);
+			this.MenuRestartConn.Image = Renrorix.My.Resources.Resources.refresh;
 			this.MenuRestartConn.Name = "MenuRestartConn";
 			this.MenuRestartConn.Size = new System.Drawing.Size(164, 22);
 			this.MenuRestartConn.Text = "&Restart";
 			// 
 			// MenuDisconnectConn
 			// 
-			this.MenuDisconnectConn.Image = (System.Drawing.Image)(Renrorix.My.Resources.Resources.delete1);
+			this.MenuDisconnectConn.Image = Renrorix.My.Resources.Resources.delete1;
 			this.MenuDisconnectConn.Name = "MenuDisconnectConn";
 			this.MenuDisconnectConn.Size = new System.Drawing.Size(164, 22);
 			this.MenuDisconnectConn.Text = "&Disconnect";
@@ -123,7 +123,7 @@ namespace Renrorix
 			// ChangeUSBPortToolStripMenuItem
 			// 
 			this.ChangeUSBPortToolStripMenuItem.Enabled = false;
-			this.ChangeUSBPortToolStripMenuItem.Image = (System.Drawing.Image)(Renrorix.My.Resources.Resources.refresh1);
+			this.ChangeUSBPortToolStripMenuItem.Image = Renrorix.My.Resources.Resources.refresh1;
 			this.ChangeUSBPortToolStripMenuItem.Name = "ChangeUSBPortToolStripMenuItem";
 			this.ChangeUSBPortToolStripMenuItem.Size = new System.Drawing.Size(164, 22);
 			this.ChangeUSBPortToolStripMenuItem.Text = "Change USB port";
@@ -138,7 +138,7 @@ namespace Renrorix
 			// Opzione1ToolStripMenuItem
 			// 
 			this.Opzione1ToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { this.TypeToolStripMenuItem, this.ReloadToolStripMenuItem, this.FiltersToolStripMenuItem, this.SearchRenrorixToolStripMenuItem });
-			this.Opzione1ToolStripMenuItem.Image = (System.Drawing.Image)(Renrorix.My.Resources.Resources.database);
+			this.Opzione1ToolStripMenuItem.Image = Renrorix.My.Resources.Resources.database;
 			this.Opzione1ToolStripMenuItem.Name = "Opzione1ToolStripMenuItem";
 			this.Opzione1ToolStripMenuItem.Size = new System.Drawing.Size(147, 22);
 			this.Opzione1ToolStripMenuItem.Text = "Function list";
@@ -189,21 +189,21 @@ namespace Renrorix
 			// RenrorixConsoleToolStripMenuItem
 			// 
 			this.RenrorixConsoleToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { this.ZoomToolStripMenuItem, this.ZoomToolStripMenuItem1 });
-			this.RenrorixConsoleToolStripMenuItem.Image = (System.Drawing.Image)(Renrorix.My.Resources.Resources.edit);
+			this.RenrorixConsoleToolStripMenuItem.Image = Renrorix.My.Resources.Resources.edit;
 			this.RenrorixConsoleToolStripMenuItem.Name = "RenrorixConsoleToolStripMenuItem";
 			this.RenrorixConsoleToolStripMenuItem.Size = new System.Drawing.Size(147, 22);
 			this.RenrorixConsoleToolStripMenuItem.Text = "Renrorix console";
 			// 
 			// ZoomToolStripMenuItem
 			// 
-			this.ZoomToolStripMenuItem.Image = (System.Drawing.Image)(Renrorix.My.Resources.Resources.zoom_in);
+			this.ZoomToolStripMenuItem.Image = Renrorix.My.Resources.Resources.zoom_in;
 			this.ZoomToolStripMenuItem.Name = "ZoomToolStripMenuItem";
 			this.ZoomToolStripMenuItem.Size = new System.Drawing.Size(117, 22);
 			this.ZoomToolStripMenuItem.Text = "Zoom +";
 			// 
 			// ZoomToolStripMenuItem1
 			// 
-			this.ZoomToolStripMenuItem1.Image = (System.Drawing.Image)(Renrorix.My.Resources.Resources.zoom_out);
+			this.ZoomToolStripMenuItem1.Image = Renrorix.My.Resources.Resources.zoom_out;
 			this.ZoomToolStripMenuItem1.Name = "ZoomToolStripMenuItem1";
 			this.ZoomToolStripMenuItem1.Size = new System.Drawing.Size(117, 22);
 			this.ZoomToolStripMenuItem1.Text = "Zoom -";
@@ -211,7 +211,7 @@ namespace Renrorix
 			// DisplayToolStripMenuItem
 			// 
 			this.DisplayToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { this.AspectToolStripMenuItem, this.ColorToolStripMenuItem, this.StatisticToolStripMenuItem });
-			this.DisplayToolStripMenuItem.Image = (System.Drawing.Image)(Renrorix.My.Resources.Resources.monitor);
+			this.DisplayToolStripMenuItem.Image = Renrorix.My.Resources.Resources.monitor;
 			this.DisplayToolStripMenuItem.Name = "DisplayToolStripMenuItem";
 			this.DisplayToolStripMenuItem.Size = new System.Drawing.Size(147, 22);
 			this.DisplayToolStripMenuItem.Text = "Display";
@@ -264,7 +264,7 @@ namespace Renrorix
 			// 
 			// ConfigToolStripMenuItem
 			// 
-			this.ConfigToolStripMenuItem.Image = (System.Drawing.Image)(Renrorix.My.Resources.Resources.tool1);
+			this.ConfigToolStripMenuItem.Image = Renrorix.My.Resources.Resources.tool1;
 			this.ConfigToolStripMenuItem.Name = "ConfigToolStripMenuItem";
 			this.ConfigToolStripMenuItem.Size = new System.Drawing.Size(110, 22);
 			this.ConfigToolStripMenuItem.Text = "&Config";
@@ -334,7 +334,7 @@ namespace Renrorix
 			// LanguageToolStripMenuItem
 			// 
 			this.LanguageToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { this.EnglishToolStripMenuItem, this.FrenchToolStripMenuItem, this.ItalianToolStripMenuItem, this.ChineseToolStripMenuItem, this.GermanToolStripMenuItem, this.TurkishToolStripMenuItem });
-			this.LanguageToolStripMenuItem.Image = (System.Drawing.Image)(Renrorix.My.Resources.Resources.icons8globe16);
+			this.LanguageToolStripMenuItem.Image = Renrorix.My.Resources.Resources.icons8globe16;
 			this.LanguageToolStripMenuItem.Name = "LanguageToolStripMenuItem";
 			this.LanguageToolStripMenuItem.Size = new System.Drawing.Size(87, 20);
 			this.LanguageToolStripMenuItem.Text = "Language";
@@ -343,42 +343,42 @@ namespace Renrorix
 			// 
 			this.EnglishToolStripMenuItem.Checked = true;
 			this.EnglishToolStripMenuItem.CheckState = System.Windows.Forms.CheckState.Checked;
-			this.EnglishToolStripMenuItem.Image = (System.Drawing.Image)(Renrorix.My.Resources.Resources.icons8greatbritain16);
+			this.EnglishToolStripMenuItem.Image = Renrorix.My.Resources.Resources.icons8greatbritain16;
 			this.EnglishToolStripMenuItem.Name = "EnglishToolStripMenuItem";
 			this.EnglishToolStripMenuItem.Size = new System.Drawing.Size(116, 22);
 			this.EnglishToolStripMenuItem.Text = "English";
 			// 
 			// FrenchToolStripMenuItem
 			// 
-			this.FrenchToolStripMenuItem.Image = (System.Drawing.Image)(Renrorix.My.Resources.Resources.icons8france16);
+			this.FrenchToolStripMenuItem.Image = Renrorix.My.Resources.Resources.icons8france16;
 			this.FrenchToolStripMenuItem.Name = "FrenchToolStripMenuItem";
 			this.FrenchToolStripMenuItem.Size = new System.Drawing.Size(116, 22);
 			this.FrenchToolStripMenuItem.Text = "French";
 			// 
 			// ItalianToolStripMenuItem
 			// 
-			this.ItalianToolStripMenuItem.Image = (System.Drawing.Image)(Renrorix.My.Resources.Resources.icons8italy16);
+			this.ItalianToolStripMenuItem.Image = Renrorix.My.Resources.Resources.icons8italy16;
 			this.ItalianToolStripMenuItem.Name = "ItalianToolStripMenuItem";
 			this.ItalianToolStripMenuItem.Size = new System.Drawing.Size(116, 22);
 			this.ItalianToolStripMenuItem.Text = "Italian";
 			// 
 			// ChineseToolStripMenuItem
 			// 
-			this.ChineseToolStripMenuItem.Image = (System.Drawing.Image)(Renrorix.My.Resources.Resources.icons8china16);
+			this.ChineseToolStripMenuItem.Image = Renrorix.My.Resources.Resources.icons8china16;
 			this.ChineseToolStripMenuItem.Name = "ChineseToolStripMenuItem";
 			this.ChineseToolStripMenuItem.Size = new System.Drawing.Size(116, 22);
 			this.ChineseToolStripMenuItem.Text = "Chinese";
 			// 
 			// GermanToolStripMenuItem
 			// 
-			this.GermanToolStripMenuItem.Image = (System.Drawing.Image)(Renrorix.My.Resources.Resources.icons8germany16);
+			this.GermanToolStripMenuItem.Image = Renrorix.My.Resources.Resources.icons8germany16;
 			this.GermanToolStripMenuItem.Name = "GermanToolStripMenuItem";
 			this.GermanToolStripMenuItem.Size = new System.Drawing.Size(116, 22);
 			this.GermanToolStripMenuItem.Text = "German";
 			// 
 			// TurkishToolStripMenuItem
 			// 
-			this.TurkishToolStripMenuItem.Image = (System.Drawing.Image)(Renrorix.My.Resources.Resources.icons8turkey48);
+			this.TurkishToolStripMenuItem.Image = Renrorix.My.Resources.Resources.icons8turkey48;
 			this.TurkishToolStripMenuItem.Name = "TurkishToolStripMenuItem";
 			this.TurkishToolStripMenuItem.Size = new System.Drawing.Size(116, 22);
 			this.TurkishToolStripMenuItem.Text = "Turkish";
@@ -392,14 +392,14 @@ namespace Renrorix
 			// 
 			// AboutToolStripMenuItem
 			// 
-			this.AboutToolStripMenuItem.Image = (System.Drawing.Image)(Renrorix.My.Resources.Resources.info);
+			this.AboutToolStripMenuItem.Image = Renrorix.My.Resources.Resources.info;
 			this.AboutToolStripMenuItem.Name = "AboutToolStripMenuItem";
 			this.AboutToolStripMenuItem.Size = new System.Drawing.Size(185, 22);
 			this.AboutToolStripMenuItem.Text = "About";
 			// 
 			// CheckUpdatesToolStripMenuItem
 			// 
-			this.CheckUpdatesToolStripMenuItem.Image = (System.Drawing.Image)(Renrorix.My.Resources.Resources.globe);
+			this.CheckUpdatesToolStripMenuItem.Image = Renrorix.My.Resources.Resources.globe;
 			this.CheckUpdatesToolStripMenuItem.Name = "CheckUpdatesToolStripMenuItem";
 			this.CheckUpdatesToolStripMenuItem.Size = new System.Drawing.Size(185, 22);
 			this.CheckUpdatesToolStripMenuItem.Text = "Check updates now";
@@ -430,7 +430,7 @@ namespace Renrorix
 			// PictureBox1
 			// 
 			this.PictureBox1.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
-			this.PictureBox1.Image = (System.Drawing.Image)(Renrorix.My.Resources.Resources.icons8france48);
+			this.PictureBox1.Image = Renrorix.My.Resources.Resources.icons8france48;
 			this.PictureBox1.Location = new System.Drawing.Point(600, -1);
 			this.PictureBox1.Name = "PictureBox1";
 			this.PictureBox1.Size = new System.Drawing.Size(53, 27);
